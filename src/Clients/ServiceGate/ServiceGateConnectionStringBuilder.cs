@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
 using Velmetia.WS.ServiceGate;
-using SH = Velmetia.WS.ServiceGate.ServiceGateHelper;
 
 namespace Velmetia.Clients.ServiceGate
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Velmetia.WS.ServiceGate;
-using SH = Velmetia.WS.ServiceGate.ServiceGateHelper;
 using System.Threading;
 
 namespace Velmetia.Clients.ServiceGate
