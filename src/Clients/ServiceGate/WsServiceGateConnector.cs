@@ -410,13 +410,13 @@ namespace Velmetia.Clients.ServiceGate
                     if (error == null)
                     {
                         response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false, null));
 
                         return response;
                     }
                     else
                     {
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false, null));
 
                         throw error;
                     }
@@ -470,13 +470,13 @@ namespace Velmetia.Clients.ServiceGate
                             if (error == null)
                             {
                                 response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
-                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, null, false));
+                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, null, false, null));
 
                                 return response;
                             }
                             else
                             {
-                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false));
+                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false, null));
 
                                 throw error;
                             }
@@ -484,7 +484,7 @@ namespace Velmetia.Clients.ServiceGate
                     }
                     else
                     {
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false, null));
                         // "throw ex" resets the stack trace of the original exception.
                         throw ex;
                     }

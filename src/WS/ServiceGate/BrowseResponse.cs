@@ -140,8 +140,9 @@ namespace Velmetia.WS.ServiceGate
 				BrowseId = XmlGateConvert.ToInt32(reader.GetAttribute("id"));
 				BrowseName = reader.GetAttribute("name");
 				RowsType = XmlGateConvert.ToRecordDataRowType(reader.GetAttribute("rowsType"));
-				FolderId = XmlGateConvert.ToInt32(reader.GetAttribute("folderId"));
-				ClassId = XmlGateConvert.ToInt32(reader.GetAttribute("classId"));
+				// folderId and classId are left out by the writer when they hold -1.
+				FolderId = XmlGateConvert.ToInt32(reader.GetAttribute("folderId"), -1);
+				ClassId = XmlGateConvert.ToInt32(reader.GetAttribute("classId"), -1);
 				// A missing totalRowCount falls back to -1, the same value the field starts with.
 				TotalRowCount = XmlGateConvert.ToInt32(reader.GetAttribute("totalRowCount"), -1);
 

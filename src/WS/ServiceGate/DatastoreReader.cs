@@ -250,8 +250,9 @@ namespace Velmetia.WS.ServiceGate
 		private static void _SetItemValue(DataTable table, DataRow row, int rowIndex, string value)
 		{
 			Type type = table.Columns[rowIndex].DataType;
-			// Binary columns come in as Base64 and Guid columns as standard GUID text, because
-			// Convert.ChangeType handles neither.
+			// Binary columns come in as Base64, Guid columns as standard GUID text, and duration
+			// and anyURI columns as TimeSpan and Uri text, because Convert.ChangeType handles none
+			// of them.
 			if (type == typeof(byte[]))
 			{
 				row[rowIndex] = Convert.FromBase64String(value);
@@ -259,6 +260,14 @@ namespace Velmetia.WS.ServiceGate
 			else if (type == typeof(Guid))
 			{
 				row[rowIndex] = new Guid(value);
+			}
+			else if (type == typeof(TimeSpan))
+			{
+				row[rowIndex] = TimeSpan.Parse(value, InternalCultureInfo.Current);
+			}
+			else if (type == typeof(Uri))
+			{
+				row[rowIndex] = new Uri(value, UriKind.RelativeOrAbsolute);
 			}
 			else
 			{

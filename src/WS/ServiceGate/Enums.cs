@@ -54,11 +54,11 @@ namespace Velmetia.WS.ServiceGate
 		CheckAndRepair
 	}
 
-	/// <summary>How a datastore column is mapped in XML.</summary>
+	/// <summary>How a datastore column is mapped in XML; the default (0) means not determined yet.</summary>
 	public enum ColumnMappingType
 	{
-		Element,
-		Attribute
+		Element = 1,
+		Attribute = 2
 	}
 
 	/// <summary>Comparison operator of a compare condition.</summary>
@@ -83,6 +83,7 @@ namespace Velmetia.WS.ServiceGate
 	/// <summary>Level of a request processing error.</summary>
 	public enum ErrorLevel
 	{
+		None,
 		System,
 		Application,
 		User
@@ -257,7 +258,8 @@ namespace Velmetia.WS.ServiceGate
 		Categories,
 		BatchProcessing,
 		DefinedChange,
-		DefinedPrinting
+		DefinedPrinting,
+		Attribute
 	}
 
 	/// <summary>Severity of a record processing message.</summary>

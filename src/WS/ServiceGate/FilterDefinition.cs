@@ -300,6 +300,17 @@ namespace Velmetia.WS.ServiceGate
 		/// </summary>
         internal const string ClassElementName = "items";
 
+        private LogicalOperator _Operator = LogicalOperator.And;
+        /// <summary>
+        /// Operator that joins the conditions of the list. The lists of a <see cref="FilterDefinition"/>
+        /// keep And; a <see cref="RowFilter"/> may join its conditions with Or.
+        /// </summary>
+        public LogicalOperator Operator
+        {
+            get { return _Operator; }
+            internal set { _Operator = value; }
+        }
+
 
         /// <summary>
         /// Write
@@ -308,6 +319,7 @@ namespace Velmetia.WS.ServiceGate
         internal void Write(XmlWriter writer)
         {
             writer.WriteStartElement(ClassElementName);
+            writer.WriteAttributeString("operator", XmlGateConvert.FromLogicalOperator(Operator));
             foreach (FilterItem filterItem in this)
                 filterItem.Write(writer);
             writer.WriteEndElement();
@@ -320,6 +332,7 @@ namespace Velmetia.WS.ServiceGate
         internal FilterItemList(XmlReader reader)
         {
             XmlReadingSupport.CheckElement(reader, ClassElementName);
+            Operator = XmlGateConvert.ToLogicalOperator(reader.GetAttribute("operator"), LogicalOperator.And);
             if (XmlReadingSupport.MoveToFirstChildElement(reader))
             {
                 int startDepth = reader.Depth;
@@ -344,6 +357,313 @@ namespace Velmetia.WS.ServiceGate
         /// </summary>
         internal FilterItemList()
         {
+        }
+    }
+    /// <summary>
+    /// One condition of a filter, serialized as "item". It binds a <see cref="FilterCondition"/> to an
+    /// attribute or relation (<see cref="DataItem"/>) of the entity <see cref="EntityId"/>. Expression
+    /// conditions have no data item.
+    /// </summary>
+    public sealed class FilterItem
+    {
+		/// <summary>
+		/// Holds the name of class as it is serialized in XML message.
+		/// </summary>
+        internal const string ClassElementName = "item";
+
+        #region Members
+
+        private int _EntityId;
+        /// <summary>
+        /// Id of the filter entity (see <see cref="FilterEntity"/>) the condition applies to; 0 is the root entity.
+        /// </summary>
+        public int EntityId
+        {
+            get { return _EntityId; }
+            internal set { _EntityId = value; }
+        }
+
+        private RecordDataItemIdentification _DataItem;
+        /// <summary>
+        /// Attribute or relation the condition is set on, null for expression conditions.
+        /// </summary>
+        public RecordDataItemIdentification DataItem
+        {
+            get { return _DataItem; }
+            internal set { _DataItem = value; }
+        }
+
+        private FilterCondition _Condition;
+        /// <summary>
+        /// The condition.
+        /// </summary>
+        public FilterCondition Condition
+        {
+            get { return _Condition; }
+            internal set { _Condition = value; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// ctor
+        /// </summary>
+        internal FilterItem(int entityId, RecordDataItemIdentification dataItem, FilterCondition condition)
+        {
+            EntityId = entityId;
+            DataItem = dataItem;
+            Condition = condition;
+        }
+
+        /// <summary>
+        /// Reads an "item" element: an optional "attribute" or "relation" child and the condition
+        /// element. The reader is left past the item.
+        /// </summary>
+        internal FilterItem(XmlReader reader)
+        {
+            XmlReadingSupport.CheckElement(reader, ClassElementName);
+            EntityId = XmlGateConvert.ToInt32(reader.GetAttribute("entityId"), 0);
+            if (XmlReadingSupport.MoveToFirstChildElement(reader))
+            {
+                int startDepth = reader.Depth;
+                while (reader.Depth == startDepth)
+                {
+                    switch (reader.Name)
+                    {
+                        case AttributeIdentification.ClassElementName:
+                            DataItem = new AttributeIdentification(reader);
+                            break;
+                        case RelationIdentification.ClassElementName:
+                            DataItem = new RelationIdentification(reader);
+                            break;
+                        default:
+                            // Any other name must be a condition; CreateFromReader throws for others.
+                            Condition = FilterCondition.CreateFromReader(reader);
+                            break;
+                    }
+                }
+                reader.ReadEndElement();
+            }
+        }
+
+        /// <summary>
+        /// Write
+        /// </summary>
+        /// <param name="writer"></param>
+        internal void Write(XmlWriter writer)
+        {
+            writer.WriteStartElement(ClassElementName);
+            writer.WriteAttributeString("entityId", XmlConvert.ToString(EntityId));
+            if (DataItem != null) DataItem.Write(writer);
+            if (Condition != null) Condition.Write(writer);
+            writer.WriteEndElement();
+        }
+    }
+
+    /// <summary>
+    /// A class joined into the filter, serialized as "entity". Each entity but the root is reached
+    /// from its parent entity through <see cref="Relation"/>.
+    /// </summary>
+    public sealed class FilterEntity
+    {
+		/// <summary>
+		/// Holds the name of class as it is serialized in XML message.
+		/// </summary>
+        internal const string ClassElementName = "entity";
+
+        #region Members
+
+        private int _ParentEntityId;
+        /// <summary>
+        /// Id of the entity this one is joined to; -1 for the root entity.
+        /// </summary>
+        public int ParentEntityId
+        {
+            get { return _ParentEntityId; }
+            internal set { _ParentEntityId = value; }
+        }
+
+        private int _EntityId;
+        /// <summary>
+        /// Id of the entity, unique in the filter; the root entity has 0.
+        /// </summary>
+        public int EntityId
+        {
+            get { return _EntityId; }
+            internal set { _EntityId = value; }
+        }
+
+        private int _ClassId;
+        /// <summary>
+        /// Class of the entity.
+        /// </summary>
+        public int ClassId
+        {
+            get { return _ClassId; }
+            internal set { _ClassId = value; }
+        }
+
+        private RelationIdentification _Relation;
+        /// <summary>
+        /// Relation from the parent entity to this one; null for the root entity.
+        /// </summary>
+        public RelationIdentification Relation
+        {
+            get { return _Relation; }
+            internal set { _Relation = value; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Root entity of the class.
+        /// </summary>
+        internal FilterEntity(int classId)
+        {
+            ParentEntityId = -1;
+            EntityId = 0;
+            ClassId = classId;
+        }
+
+        /// <summary>
+        /// Entity joined by a relation instance.
+        /// </summary>
+        internal FilterEntity(int parentEntityId, int entityId, int classId, int relationId, RelationItemSide relationSide)
+            : this(parentEntityId, entityId, classId, new RelationIdentification(relationId, relationSide))
+        {
+        }
+
+        /// <summary>
+        /// Entity joined by the given relation.
+        /// </summary>
+        internal FilterEntity(int parentEntityId, int entityId, int classId, RelationIdentification relation)
+        {
+            ParentEntityId = parentEntityId;
+            EntityId = entityId;
+            ClassId = classId;
+            Relation = relation;
+        }
+
+        /// <summary>
+        /// Reads an "entity" element with its optional "relation" child.
+        /// </summary>
+        internal FilterEntity(XmlReader reader)
+        {
+            XmlReadingSupport.CheckElement(reader, ClassElementName);
+            EntityId = XmlGateConvert.ToInt32(reader.GetAttribute("id"));
+            ParentEntityId = XmlGateConvert.ToInt32(reader.GetAttribute("parentId"), -1);
+            ClassId = XmlGateConvert.ToInt32(reader.GetAttribute("classId"));
+            if (XmlReadingSupport.MoveToFirstChildElement(reader))
+            {
+                int startDepth = reader.Depth;
+                while (reader.Depth == startDepth)
+                {
+                    switch (reader.Name)
+                    {
+                        case RelationIdentification.ClassElementName:
+                            Relation = new RelationIdentification(reader);
+                            break;
+                        default:
+                            ThrowHelper.UnexpectedElement(reader, RelationIdentification.ClassElementName);
+                            break;
+                    }
+                }
+                reader.ReadEndElement();
+            }
+        }
+
+        /// <summary>
+        /// Write
+        /// </summary>
+        /// <param name="writer"></param>
+        internal void Write(XmlWriter writer)
+        {
+            writer.WriteStartElement(ClassElementName);
+            writer.WriteAttributeString("id", XmlConvert.ToString(EntityId));
+            writer.WriteAttributeString("parentId", XmlConvert.ToString(ParentEntityId));
+            writer.WriteAttributeString("classId", XmlConvert.ToString(ClassId));
+            if (Relation != null) Relation.Write(writer);
+            writer.WriteEndElement();
+        }
+    }
+
+    /// <summary>
+    /// Serialized as "entities". The first entity is always the root entity of the filter's class; it
+    /// is not written, since the reader seeds it again from the class id of the definition.
+    /// </summary>
+    public sealed class FilterEntityList : ReadOnlyList<FilterEntity>
+    {
+		/// <summary>
+		/// Holds the name of class as it is serialized in XML message.
+		/// </summary>
+        internal const string ClassElementName = "entities";
+
+        /// <summary>
+        /// Creates the list with the root entity of <paramref name="classId"/>.
+        /// </summary>
+        internal FilterEntityList(int classId)
+            : base(new FilterEntity(classId))
+        {
+        }
+
+        /// <summary>
+        /// Reads "entity" children after the root entity of <paramref name="classId"/>. Any other child
+        /// element throws.
+        /// </summary>
+        internal FilterEntityList(int classId, XmlReader reader)
+            : this(classId)
+        {
+            XmlReadingSupport.CheckElement(reader, ClassElementName);
+            if (XmlReadingSupport.MoveToFirstChildElement(reader))
+            {
+                int startDepth = reader.Depth;
+                while (reader.Depth == startDepth)
+                {
+                    switch (reader.Name)
+                    {
+                        case FilterEntity.ClassElementName:
+                            Add(new FilterEntity(reader));
+                            break;
+                        default:
+                            ThrowHelper.UnexpectedElement(reader, FilterEntity.ClassElementName);
+                            break;
+                    }
+                }
+                reader.ReadEndElement();
+            }
+        }
+
+        /// <summary>
+        /// Returns the position of the entity with the given id, or -1.
+        /// </summary>
+        public int IndexOf(int entityId)
+        {
+            for (int i = 0; i < Count; i++)
+                if (this[i].EntityId == entityId) return i;
+            return -1;
+        }
+
+        /// <summary>
+        /// Returns the largest entity id in the list.
+        /// </summary>
+        public int GetMaximalEntityId()
+        {
+            int max = 0;
+            foreach (FilterEntity entity in this)
+                if (entity.EntityId > max) max = entity.EntityId;
+            return max;
+        }
+
+        /// <summary>
+        /// Write
+        /// </summary>
+        /// <param name="writer"></param>
+        internal void Write(XmlWriter writer)
+        {
+            writer.WriteStartElement(ClassElementName);
+            for (int i = 1; i < Count; i++)
+                this[i].Write(writer);
+            writer.WriteEndElement();
         }
     }
     /// <summary>

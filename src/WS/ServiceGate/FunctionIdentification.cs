@@ -77,8 +77,8 @@ namespace Velmetia.WS.ServiceGate
 		/// <param name="reader">The XML reader from which to obtain the output function identification.</param>
 		public FunctionIdentification(XmlReader reader)
 		{
-			FunctionId = XmlGateConvert.ToInt32(reader.GetAttribute("FUNCTIONID"));
-			ClassId = XmlGateConvert.ToInt32(reader.GetAttribute("CLASSID"));
+			FunctionId = XmlGateConvert.ToInt32(reader.GetAttribute("FUNCTIONID"), 0);
+			ClassId = XmlGateConvert.ToInt32(reader.GetAttribute("CLASSID"), 0);
 			ActionName = reader.GetAttribute("FUNCTIONNAME");
 		}
 

@@ -99,6 +99,9 @@ namespace Velmetia.WS.ServiceGate
 					string element = reader.Name;
 					switch (element)
 					{ 
+						default:
+							ThrowHelper.UnexpectedElement(reader);
+							break;
 					}
 				}
 

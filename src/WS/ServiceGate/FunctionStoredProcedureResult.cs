@@ -64,6 +64,10 @@ namespace Velmetia.WS.ServiceGate
 							Items = new FunctionStoredProcedureResultItemList();
 							Items.Read(reader);
 							break;
+
+						default:
+							ThrowHelper.UnexpectedElement(reader, FunctionStoredProcedureResultItemList.ClassElementName);
+							break;
 					}
 				}
 

@@ -82,6 +82,10 @@ namespace Velmetia.WS.ServiceGate
 							Tables = new DatastoreList<DataTable>();
 							Tables.Read(reader);
 							break;
+
+						default:
+							ThrowHelper.UnexpectedElement(reader, "RECORD", "Datastores");
+							break;
 					}
 				}
 

@@ -109,6 +109,11 @@ namespace Velmetia.WS.ServiceGate
         /// </summary>
         internal override void ReadMessageContent(XmlReader reader)
         {
+            if (State == ResponseState.Failure)
+            {
+                ReadFailureMessage(reader);
+                return;
+            }
             if (XmlReadingSupport.MoveToFirstChildElement(reader))
             {
                 int parentDepth = reader.Depth;

@@ -58,7 +58,7 @@ namespace Velmetia.WS.ServiceGate
                 this.Filter.Write(writer);
 
             if (Records != null && Records.Count > 0)
-                Records.Write(writer);
+                Records.Write(writer, DataRecordList.ClassElementName);
 
             if (this.HttpContextInfo != null)
                 this.HttpContextInfo.Write(writer);

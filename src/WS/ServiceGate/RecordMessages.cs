@@ -823,10 +823,10 @@ namespace Velmetia.WS.ServiceGate
 			string dataSetName = this.Table.DataSet.DataSetName;
 			switch (dataSetName)
 			{
-				case DatasetNameForTableResultType:
+				case QuerySelectRequest.DatasetNameForTableResultType:
 					return false;
-				case DatasetNameForSchemedTableResultType:
-				case DatasetNameForSchemedTableResultType_obsolete:
+				case QuerySelectRequest.DatasetNameForSchemedTableResultType:
+				case QuerySelectRequest.DatasetNameForSchemedTableResultType_obsolete:
 					return true;
 			}
 			throw new InvalidOperationException();

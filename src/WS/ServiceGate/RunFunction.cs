@@ -281,7 +281,7 @@ namespace Velmetia.WS.ServiceGate
         /// Root attributes named here are never taken as parameters. A new RUN attribute has to be
         /// added to this list, or it will be read as a parameter too.
         /// </summary>
-        private static List<string> _NonParamsRunAttributes = new List<string>(new string[]{"xmlns","FUNCTIONID","FUNCTIONNAME","CLASSID","FOLDERID","HIDDEN","TARGETFOLDERID","applyFilterToSlaves", "auditlogDetail"});
+        private static List<string> _NonParamsRunAttributes = new List<string>(new string[]{"xmlns","FUNCTIONID","FUNCTIONNAME","CLASSID","FOLDERID","HIDDEN","TARGETFOLDERID","applyFilterToSlaves", "auditlogDetail", "TRANSFORMATION", "SourceDatabaseNumber"});
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Velmetia.WS.ServiceGate
         /// Změní první písmeno řetezce na malé. Chyba u null nebo prázdného řetezce
         /// </summary>
         /// <param name="s">řetězec, který chceme upravit (lower)</param>
-        internal static string FirstCharToLower(string s)
+        internal static string FirstCharToLower(this string s)
         {
             // Uses the current culture. An empty string throws IndexOutOfRange, and null throws
             // NullReference.

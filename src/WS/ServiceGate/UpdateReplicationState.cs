@@ -103,7 +103,7 @@ namespace Velmetia.WS.ServiceGate
 
 		internal override void WriteMessageContent(XmlWriter writer)
 		{
-			this.Records.Write(writer);
+			this.Records.Write(writer, "RECORDS");
 
 			if (this.HttpContextInfo != null) this.HttpContextInfo.Write(writer);
 		}

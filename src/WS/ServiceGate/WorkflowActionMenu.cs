@@ -78,7 +78,7 @@ namespace Velmetia.WS.ServiceGate
             // actions, RECORDS order.
             if (this.Record != null) Record.Write(writer);
             Actions.Write(writer);
-            if (Records != null) this.Records.Write(writer);
+            if (Records != null) this.Records.Write(writer, "RECORDS");
             writer.WriteEndElement();
         }
 

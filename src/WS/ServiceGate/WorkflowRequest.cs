@@ -85,7 +85,7 @@ namespace Velmetia.WS.ServiceGate
         {
             // The attribute must come before any child element is written, so it is written first.
             writer.WriteAttributeString("returnMassMenu", XmlGateConvert.ToString(ReturnMassMenu));
-            if (this.Records != null) this.Records.Write(writer);
+            if (this.Records != null) this.Records.Write(writer, "RECORDS");
             if (HttpContextInfo != null) HttpContextInfo.Write(writer);
         }
 
@@ -222,7 +222,7 @@ namespace Velmetia.WS.ServiceGate
             writer.WriteEndElement();
             // Records is written without a null check, so setting it to null makes this method
             // throw.
-            this.Records.Write(writer);
+            this.Records.Write(writer, "RECORDS");
             // An empty function list is left out entirely and not written as an empty element.
             if (Functions != null && Functions.Count > 0) Functions.Write(writer);
             if (HttpContextInfo != null) HttpContextInfo.Write(writer);
