@@ -410,13 +410,13 @@ namespace Velmetia.Clients.ServiceGate
                     if (error == null)
                     {
                         response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false, null));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
 
                         return response;
                     }
                     else
                     {
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false, null));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
 
                         throw error;
                     }
@@ -470,13 +470,13 @@ namespace Velmetia.Clients.ServiceGate
                             if (error == null)
                             {
                                 response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
-                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, null, false, null));
+                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, null, false));
 
                                 return response;
                             }
                             else
                             {
-                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false, null));
+                                this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false));
 
                                 throw error;
                             }
@@ -484,7 +484,7 @@ namespace Velmetia.Clients.ServiceGate
                     }
                     else
                     {
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false, null));
+                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false));
                         // "throw ex" resets the stack trace of the original exception.
                         throw ex;
                     }

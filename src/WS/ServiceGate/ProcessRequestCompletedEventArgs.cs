@@ -35,7 +35,7 @@ namespace Velmetia.WS.ServiceGate
 
         #region Ctor
         internal ProcessRequestCompletedEventArgs(ServiceGateResponse response,
-            Exception error, bool canceled, object userState)
+            Exception error, bool canceled, object userState = null)
             : base(error, canceled, userState)
         {
             _Response = response;
