@@ -60,7 +60,7 @@ namespace ServiceGateServer
 				return Results.NotFound();
 			else if (action == "LogOn" || action == "LogOnTOTP")
 				result = _LogOn(settings, sessions, Arg("profile"), Arg("username"), Arg("password"),
-					action == "LogOnTOTP" ? Arg("tOTPCode") : null, action == "LogOn" ? (string)request.Headers.Authorization : null);
+					action == "LogOnTOTP" ? Arg("tOTPCode") : null, (string)request.Headers.Authorization);
 			else if (action == "KeepAlive")
 				result = sessions.ContainsKey(Arg("sessionToken")) ? settings["KeepAliveSeconds"] : "ERROR: Unknown session.";
 			else if (action == "LogOff")
@@ -149,10 +149,8 @@ namespace ServiceGateServer
 			}
 			catch (Exception ex)
 			{
-				var error = new ResultResponse { State = ResponseState.Failure, ServerStart = DateTime.Now, ServerStop = DateTime.Now,
-					Error = new RequestProcessingError { Level = ErrorLevel.System, Message = ex.Message, StackTrace = ex.Message, When = DateTime.Now } };
-				// Without the XML declaration, as the client looks for "<RESULT ".
-				return XElement.Parse(error.BuildOutput()).ToString(SaveOptions.DisableFormatting);
+				// As the real server answers it: <RESULT><DETAIL><TEXT>why</TEXT></DETAIL></RESULT>.
+				return new XElement("RESULT", new XElement("DETAIL", new XElement("TEXT", ex.Message))).ToString(SaveOptions.DisableFormatting);
 			}
 
 			var response = request.CreateResponseInstance();

@@ -82,6 +82,23 @@ namespace ServiceGate.Tests
 			Assert.Throws<ArgumentException>(() => new ServiceGateConnectionStringBuilder("Server=x"));
 		}
 
+		[Fact]
+		public async Task SettingsProxyCarriesTheCalls()
+		{
+			using var standIn = StandIn.Start();
+			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			string closed = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/";
+			listener.Stop();
+			// Nothing listens at the server URL: only the proxy (the stand-in) can answer.
+			var settings = Persistent;
+			settings.Proxy = new System.Net.WebProxy(standIn.Url);
+			var connector = ServiceGateConnector.Create(closed, settings);
+			Assert.Equal(46, (await connector.GetServerVersionAsync()).Version);
+			connector.LogOn(Demo);
+			connector.LogOff();
+		}
+
 		#endregion
 		#region Job 12: LogOn, LogOff
 
@@ -187,7 +204,7 @@ namespace ServiceGate.Tests
 			var standIn = StandIn.Start();
 			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
 			connector.LogOn(Demo);
-			// A request the server cannot read: <RESULT ...><DETAIL><TEXT>why</TEXT></DETAIL></RESULT>.
+			// A request the server cannot read: <RESULT><DETAIL><TEXT>why</TEXT></DETAIL></RESULT>.
 			var ex = Assert.Throws<ConnectorException>(() => connector.ProcessXml("<NOREQUEST/>"));
 			Assert.Contains("NOREQUEST", ex.Message);
 

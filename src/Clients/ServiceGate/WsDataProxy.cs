@@ -67,7 +67,7 @@ namespace Velmetia.Clients.ServiceGate
         /// <summary>
         /// Proxy server
         /// </summary>
-        public IWebProxy Proxy { get; set; }
+        public IWebProxy Proxy { get { return _service.Proxy; } set { _service.Proxy = value; } }
 
 
 

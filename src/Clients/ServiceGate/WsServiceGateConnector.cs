@@ -794,7 +794,7 @@ namespace Velmetia.Clients.ServiceGate
 			else if (result.StartsWith("ERROR:"))
 				return ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
 					string.Format("ProcessXml call failed with the following result: «{0}».", result));
-			else if (result.StartsWith("<RESULT "))//An exception to be thrown
+			else if (result.StartsWith("<RESULT>"))//An exception to be thrown
 				return _ReadErrorResultXmlMessage(ts, result);
 			else//No exception to be throw
 				return null;

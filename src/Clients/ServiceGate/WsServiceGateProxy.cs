@@ -55,7 +55,7 @@ namespace Velmetia.Clients.ServiceGate
         public ICredentials Credentials { get => this._service.Credentials; set => this._service.Credentials = value; }
 
         /// <summary>Sets the Proxy of wrappet internal proxy service component.</summary>
-        public IWebProxy Proxy { get; set; }
+        public IWebProxy Proxy { get => this._service.Proxy; set => this._service.Proxy = value; }
 
         #endregion Podpora IServiceProxy
         #region Podpora IServiceGateProxy
