@@ -1,5 +1,9 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Microsoft.AspNetCore.Http;
 using Velmetia.WS.ServiceGate;
 using Xunit;
 
@@ -235,6 +239,26 @@ namespace ServiceGate.Tests
 			RecordPeriodInfo period = RoundTrip(select).RecordPeriodsList[0];
 			Assert.Equal(("Accounting", "0x1F", null, new DateTime(2024, 12, 31)), (period.Kind, period.RecordPeriod, period.Start, period.End));
 			Assert.Throws<ServiceGateException>(() => ServiceGateMessage.GetFromXml("<QUERYSELECT RESULTTYPE=\"CSV\"/>"));
+		}
+
+		[Fact]
+		public void PeriodHeaderStripsHexPrefixOfCalendarAndAccountingPeriods()
+		{
+			var http = new DefaultHttpContext();
+			http.Request.Headers["ALTEVO-WebAPI-Period"] = "Calendar=0x" + new string('b', 64) + ",Accounting=0x" + new string('a', 64);
+			var request = new InsertUpdateRequest();
+			request.SetHttpContext(http);
+			Assert.Equal(new[] { ("Calendar", new string('b', 64)), ("Accounting", new string('a', 64)) }, request.RecordPeriodsList.Select(p => (p.Kind, p.RecordPeriod)));
+		}
+
+		[Fact]
+		public void EmptyIndexListIsReadBack()
+		{
+			var xml = new StringWriter();
+			using (XmlWriter writer = XmlWriter.Create(xml)) new IndexList().Write(writer);
+			using XmlReader reader = XmlReader.Create(new StringReader(xml.ToString()));
+			reader.MoveToContent();
+			Assert.Empty(new IndexList(reader));
 		}
 	}
 }

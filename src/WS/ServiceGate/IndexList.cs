@@ -20,7 +20,7 @@ namespace Velmetia.WS.ServiceGate
             : this()
         { 
             XmlReadingSupport.CheckElement(reader, ClassElementName);
-            string strIndexes = XmlReadingSupport.ReadText(reader);
+            string strIndexes = XmlReadingSupport.ReadText(reader, null);
             if (!String.IsNullOrEmpty(strIndexes))
             {
                 string[] indexes = strIndexes.Split(new char[] { ',' });

@@ -251,7 +251,7 @@ namespace Velmetia.WS.ServiceGate
                     string periodValue = idPieces[1];
                     switch (periodKind)
                     {
-                        case PeriodKind.None:
+                        case PeriodKind.Calendar:
                         case PeriodKind.Accounting:
                             {   // záznam formátu 0x + 64 hexadecimálních znaků
                                 // Only a lowercase "0x" prefix is removed; the remainder must be
