@@ -43,6 +43,9 @@ namespace ServiceGate.Tests
 			var read = RoundTrip<BrowseRequest>(request);
 			Assert.Equal((5, BrowseLookupType.IdDefined, BrowseType.Custom, 3), (read.FolderId, read.BrowseLookup, read.BrowseId.BrowseType, read.BrowseId.BrowseNumber));
 			Assert.Equal((11, 20, true, true), (read.Bounds.LowerBound, read.Bounds.UpperBound, read.IncludeColumnInfo, read.IncludeTotalRowCount));
+			var bounds = new BrowseRetrievalBounds { LowerBound = 10, UpperBound = 19 };
+			bounds.MoveToPrevious();
+			Assert.Equal((1, 10), (bounds.LowerBound, bounds.UpperBound));
 			Assert.Equal(("year", "2024"), (read.BaseFilterArguments[0].Name, read.BaseFilterArguments[0].Value));
 			Assert.Equal("Ve", ((LikeCondition)Assert.Single(read.Filter.Definition.FilterItems).Condition).Value);
 			Assert.Equal((LogicalOperator.Or, 2), (read.RowFilter.Operator, read.RowFilter.FilterItems.Count));
@@ -110,6 +113,8 @@ namespace ServiceGate.Tests
 				"<PRINTRESULT STATE=\"SUCCESS\" DATABASENUMBER=\"1\"><outputFile serverFileName=\"out/invoices.xlsx\"><fileContent>AQID</fileContent></outputFile></PRINTRESULT>"));
 			Assert.Equal("out/invoices.xlsx", response.OutputFile.ServerFileName);
 			Assert.Equal(new byte[] { 1, 2, 3 }, RoundTrip<PrintResponse>(response).OutputFile.FileContent);
+			response.OutputFile.FileContent = new byte[0];
+			Assert.Null(Assert.IsType<PrintResponse>(ServiceGateMessage.GetFromXml(response.BuildOutput())).OutputFile.FileContent);
 			Assert.IsType<PrintResponse>(request.CreateResponseInstance());
 		}
 
@@ -118,6 +123,7 @@ namespace ServiceGate.Tests
 			foreach (CompareOperator op in Enum.GetValues(typeof(CompareOperator))) yield return new object[] { new CompareCondition(op, 42) };
 			foreach (LikeOperator op in Enum.GetValues(typeof(LikeOperator))) yield return new object[] { new LikeCondition(op, "Ab%") };
 			foreach (RangeOperator op in Enum.GetValues(typeof(RangeOperator))) yield return new object[] { new RangeCondition(op, 1.5m, 9) };
+			yield return new object[] { new RangeCondition(null, 9) };
 			foreach (RequiredFieldOperator op in Enum.GetValues(typeof(RequiredFieldOperator))) yield return new object[] { new RequiredFieldCondition(op) };
 			foreach (ExpressionConditionLanguage l in Enum.GetValues(typeof(ExpressionConditionLanguage))) yield return new object[] { new ExpressionCondition("A = 1", l) };
 		}

@@ -104,8 +104,8 @@ namespace Velmetia.WS.ServiceGate
 			else
 			{
 				// Moving back past the start clamps to the first block, 1 to size, instead of
-				// going negative.
-				if (lower - size < 0)
+				// going below row 1.
+				if (lower - size < 1)
 				{
 					lower = 1;
 					upper = size;

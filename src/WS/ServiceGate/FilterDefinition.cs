@@ -967,7 +967,7 @@ namespace Velmetia.WS.ServiceGate
         }
 
         /// <summary>
-        /// minValue and maxValue may come in either order. A missing one leaves its property null.
+        /// minValue and maxValue may come in either order. A missing or empty one leaves its property null.
         /// Any other child element throws.
         /// </summary>
         internal RangeCondition(XmlReader reader)
@@ -981,10 +981,10 @@ namespace Velmetia.WS.ServiceGate
                     switch (reader.Name)
                     {
                         case "minValue":
-                            MinValue = XmlReadingSupport.ReadText(reader);
+                            MinValue = XmlReadingSupport.ReadText(reader, null);
                             break;
                         case "maxValue":
-                            MaxValue = XmlReadingSupport.ReadText(reader);
+                            MaxValue = XmlReadingSupport.ReadText(reader, null);
                             break;
                         default:
                             ThrowHelper.UnexpectedElement(reader, "minValue", "maxValue");

@@ -88,7 +88,7 @@ namespace Velmetia.WS.ServiceGate
 					switch (reader.Name)
 					{
 						case "fileContent":
-							string fileContent = XmlReadingSupport.ReadText(reader);
+							string fileContent = XmlReadingSupport.ReadText(reader, null);
 							if (!String.IsNullOrEmpty(fileContent))
 								FileContent = Convert.FromBase64String(fileContent);
 							break;
