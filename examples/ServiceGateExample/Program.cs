@@ -23,7 +23,15 @@ namespace ServiceGateExample
 			Console.WriteLine("DB profiles: " + string.Join(", ", (await connector.GetDbProfilesAsync()).GetNames()));
 			Console.WriteLine("Languages: " + string.Join(", ", (await connector.GetLanguagesAsync()).GetCodes()));
 
-			await connector.LogOnAsync(new LogOnInfo(args[1], args[2], args[3]));
+			try
+			{
+				await connector.LogOnAsync(new LogOnInfo(args[1], args[2], args[3]));
+			}
+			catch (ConnectorException ex)
+			{
+				Console.Error.WriteLine(ex.Message);
+				return 1;
+			}
 			Console.WriteLine("Logged on, session " + connector.SessionId);
 
 			var first = new DataRecord(100, 1);

@@ -149,8 +149,8 @@ namespace ServiceGateServer
 			}
 			catch (Exception ex)
 			{
-				// As the real server answers it: <RESULT><DETAIL><TEXT>why</TEXT></DETAIL></RESULT>.
-				return new XElement("RESULT", new XElement("DETAIL", new XElement("TEXT", ex.Message))).ToString(SaveOptions.DisableFormatting);
+				// The library's own RESULT with no XML declaration: <RESULT STATE="FAIL" ...><DETAIL ...><TEXT>why</TEXT></DETAIL></RESULT>.
+				return XElement.Parse(_Failure(new ResultResponse(), ex.Message).BuildOutput()).ToString(SaveOptions.DisableFormatting);
 			}
 
 			var response = request.CreateResponseInstance();
@@ -163,15 +163,19 @@ namespace ServiceGateServer
 				_ => null
 			};
 			if (records != null && records.Count == 0)
-			{
-				response.State = ResponseState.Failure;
-				response.Error = new RequestProcessingError { Level = ErrorLevel.Application, Message = "The request has no records.",
-					StackTrace = "The request has no records.", When = DateTime.Now };
-			}
+				_Failure(response, "The request has no records.");
 			else if (records != null)
 				((RecordResposeBase)response).Records = records;
 			response.ServerStop = DateTime.Now;
 			return response.BuildOutput();
+		}
+
+		/// <summary>Makes the response a failure that tells why.</summary>
+		private static ServiceGateResponse _Failure(ServiceGateResponse response, string why)
+		{
+			response.State = ResponseState.Failure;
+			response.Error = new RequestProcessingError { Level = ErrorLevel.Application, Message = why, StackTrace = why, When = DateTime.Now };
+			return response;
 		}
 	}
 }

@@ -180,22 +180,49 @@ namespace ServiceGate.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void FailureResponseThrowsOnlyWhenThrowExceptionOnFailureResponse(bool throwOnFailure)
+		public async Task FailureResponseThrowsOnlyWhenThrowExceptionOnFailureResponse(bool throwOnFailure)
 		{
-			using var standIn = StandIn.Start();
+			var standIn = StandIn.Start();
 			var settings = Persistent;
 			settings.ThrowExceptionOnFailureResponse = throwOnFailure;
 			var connector = ServiceGateConnector.Create(standIn.Url, settings);
 			connector.LogOn(Demo);
+			int completed = 0;
+			connector.ProcessRequestCompleted += (sender, e) => completed++;
 			var request = new RetrieveRequest();
 			if (throwOnFailure)
+			{
 				Assert.Throws<RequestProcessingException>(() => connector.ProcessRequest(request));
+				await Assert.ThrowsAsync<RequestProcessingException>(() => connector.ProcessRequestAsync(request));
+			}
 			else
 			{
 				var response = connector.ProcessRequest(request);
 				Assert.Equal(ResponseState.Failure, response.State);
 				Assert.Equal("The request has no records.", response.Error.Message);
+				Assert.Equal(ResponseState.Failure, (await connector.ProcessRequestAsync(request)).State);
 			}
+			// The answer to the retry after a lost session follows the same rule.
+			using (standIn = standIn.Restart())
+			{
+				if (throwOnFailure)
+					await Assert.ThrowsAsync<RequestProcessingException>(() => connector.ProcessRequestAsync(request));
+				else
+					Assert.Equal(ResponseState.Failure, (await connector.ProcessRequestAsync(request)).State);
+			}
+			Assert.Equal(2, completed);
+		}
+
+		[Fact]
+		public async Task ConcurrentRequestsOnOneConnectorAllSucceed()
+		{
+			using var standIn = StandIn.Start();
+			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
+			connector.LogOn(Demo);
+			for (int round = 0; round < 5; round++)
+				foreach (var response in await Task.WhenAll(Enumerable.Range(0, 6).Select(_ => connector.ProcessRequestAsync(new RetrieveRequest(TwoRecords())))))
+					AssertTwoRecords(response);
+			connector.LogOff();
 		}
 
 		[Fact]
@@ -204,7 +231,7 @@ namespace ServiceGate.Tests
 			var standIn = StandIn.Start();
 			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
 			connector.LogOn(Demo);
-			// A request the server cannot read: <RESULT><DETAIL><TEXT>why</TEXT></DETAIL></RESULT>.
+			// A request the server cannot read: <RESULT STATE="FAIL" ...><DETAIL ...><TEXT>why</TEXT></DETAIL></RESULT>.
 			var ex = Assert.Throws<ConnectorException>(() => connector.ProcessXml("<NOREQUEST/>"));
 			Assert.Contains("NOREQUEST", ex.Message);
 
@@ -252,6 +279,7 @@ namespace ServiceGate.Tests
 			Assert.Equal("English", languages["en"].Name);
 			var version = await connector.GetServerVersionAsync();
 			Assert.Equal((46, 24, 50), (version.Version, version.Patch, version.HotPatch));
+			Assert.Equal(new Version(46, 24, 50), version.SystemVersion);
 			Assert.True((await connector.CheckWebApiTokenAsync("web-api-token")).IsValid);
 			var unknown = await connector.CheckWebApiTokenAsync("unknown");
 			Assert.Equal(((bool?)false, "Unknown token."), (unknown.IsValid, unknown.Message));
@@ -264,6 +292,25 @@ namespace ServiceGate.Tests
 			redirected.LogOn(Demo);
 			Assert.True(redirected.LoggedOn);
 			redirected.LogOff();
+		}
+
+		[Fact]
+		public async Task ExampleRunsAndReportsAWrongPassword()
+		{
+			using var standIn = StandIn.Start();
+			var error = new StringWriter();
+			var standardError = Console.Error;
+			Console.SetError(error);
+			try
+			{
+				Assert.Equal(0, await ServiceGateExample.Program.Main(new[] { standIn.Url, "DEMO", "demo", "demo" }));
+				Assert.Equal(1, await ServiceGateExample.Program.Main(new[] { standIn.Url, "DEMO", "demo", "wrong" }));
+			}
+			finally
+			{
+				Console.SetError(standardError);
+			}
+			Assert.Contains("ERROR: Invalid login", error.ToString());
 		}
 
 		#endregion

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Microsoft.AspNetCore.Http;
 using Velmetia.WS.ServiceGate;
 using Xunit;
 
@@ -139,6 +140,16 @@ namespace ServiceGate.Tests
 			var readRunResponse = RoundTrip<RunWorkflowActionResponse>(runResponse);
 			Assert.Equal(new[] { 17, 18 }, readRunResponse.ActionMenus[0].Actions.Select(a => a.ActionId));
 			Assert.Equal(new[] { 6, 7 }, readRunResponse.ActionMenus[1].Records.Select(r => r.RecordNumber));
+		}
+
+		[Fact]
+		public void UserActionRequestKeepsMessageAndHttpContext()
+		{
+			var userAction = new UserActionRequest();
+			userAction.Message.SetXml("<note>hello</note>");
+			userAction.SetHttpContext(new DefaultHttpContext { TraceIdentifier = "trace-1" });
+			var read = RoundTrip<UserActionRequest>(userAction);
+			Assert.Equal(("<note>hello</note>", "trace-1"), (read.Message.GetXml(), read.HttpContextInfo.TraceIdentifier));
 		}
 
 		// Job 8: UserAction, UserInfo, PeriodInfo.

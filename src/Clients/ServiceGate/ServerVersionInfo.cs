@@ -51,6 +51,8 @@ namespace Velmetia.Clients.ServiceGate
             // IsPatch is recomputed after the loop, so the false set on failure is overwritten; it
             // is true when Version is nonzero and HotPatch is 0, e.g. "43.1".
             this.IsPatch = (this.Version != 0 && this.HotPatch == 0);
+            if (string.IsNullOrEmpty(this._OriginalStringValue))
+                this.SystemVersion = new System.Version(this.Version, this.Patch, this.HotPatch);
         }
         
         /// <summary>

@@ -403,26 +403,26 @@ namespace Velmetia.Clients.ServiceGate
 				}
                 using (TraceScope ts = Trace.CreateScope("_ProcessXmlCompleted"))
                 {
-                    // A reply with an "ERROR:" prefix or a <RESULT> error is turned into an
+                    // A reply with an "ERROR:" prefix or a <RESULT error is turned into an
                     // exception here. The catch below then applies the retry rules to it, the same
-                    // as to a transport failure.
+                    // as to a transport failure, and raises the completed event.
                     error = _CreateExceptionFromResult(ts, result);
                     if (error == null)
                     {
                         response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
                         this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
+                        if (response.State == ResponseState.Failure && this._Settings.ThrowExceptionOnFailureResponse)
+                            throw new RequestProcessingException(response);
 
                         return response;
                     }
                     else
                     {
-                        this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, error, false));
-
                         throw error;
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is RequestProcessingException))
             {
                 using (TraceScope ts = Trace.CreateScope("_ProcessXmlCompleted"))
                 {
@@ -471,6 +471,8 @@ namespace Velmetia.Clients.ServiceGate
                             {
                                 response = (ServiceGateResponse)ServiceGateMessage.GetFromXml(result);
                                 this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(response, null, false));
+                                if (response.State == ResponseState.Failure && this._Settings.ThrowExceptionOnFailureResponse)
+                                    throw new RequestProcessingException(response);
 
                                 return response;
                             }
@@ -794,7 +796,7 @@ namespace Velmetia.Clients.ServiceGate
 			else if (result.StartsWith("ERROR:"))
 				return ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
 					string.Format("ProcessXml call failed with the following result: «{0}».", result));
-			else if (result.StartsWith("<RESULT>"))//An exception to be thrown
+			else if (result.StartsWith("<RESULT "))//An exception to be thrown
 				return _ReadErrorResultXmlMessage(ts, result);
 			else//No exception to be throw
 				return null;

@@ -55,20 +55,23 @@ namespace Velmetia.WS.ServiceGate
 
 		internal override void ReadMessageContent(XmlReader reader)
 		{
-			// Only the first child is read. A request carrying both message and HTTPCONTEXTINFO
-			// keeps just the first of them. An unknown first child is skipped without an error,
-			// and a request with no child throws.
+			// Every child is read, so a request carrying both message and HTTPCONTEXTINFO keeps
+			// both. An unknown child is skipped without an error, and a request with no child throws.
 			if (XmlReadingSupport.MoveToFirstChildElement(reader))
 			{
-				if (reader.Name == "message")
+				int parentDepth = reader.Depth;
+				while (reader.Depth == parentDepth)
 				{
-					this.Message = new UserMessageData(reader);
-				}
-				else if (reader.Name == "HTTPCONTEXTINFO")
-					this.HttpContextInfo = new HttpContextInfo(reader);
-				else
-				{
-					ThrowHelper.UnexpectedElement(reader, "message");
+					if (reader.Name == "message")
+					{
+						this.Message = new UserMessageData(reader);
+					}
+					else if (reader.Name == "HTTPCONTEXTINFO")
+						this.HttpContextInfo = new HttpContextInfo(reader);
+					else
+					{
+						ThrowHelper.UnexpectedElement(reader, "message");
+					}
 				}
 			}
 			else

@@ -107,11 +107,11 @@ namespace Velmetia.Clients.ServiceGate.Services
         /// Releases only the shared client; a later call would build a new one.
         /// </summary>
         public virtual void Dispose()
-        { this._discardClient(); }
+        { this._discardClient(true); }
         #endregion
         #region _client
 
-        private void _discardClient()
+        private void _discardClient(bool dispose = false)
         {
             // The unlocked check skips the lock when nothing is cached. It is repeated inside the
             // lock because another thread may have cleared the client in between.
@@ -120,12 +120,14 @@ namespace Velmetia.Clients.ServiceGate.Services
             {
                 if (this._client is null) return;
                 var client = this._client;
-                // The fields are cleared before Dispose, so a thread that gets the lock afterwards
-                // builds a fresh client instead of returning the disposed one.
+                // The fields are cleared, so a thread that gets the lock afterwards builds a fresh
+                // client. A setter only drops the client: calls still running on it keep it, and
+                // only Dispose releases it.
                 this._handler = null;
                 this._client = null;
                 // here threads are waiting before calling _getOrCreateClient
-                client?.Dispose();
+                if (dispose)
+                    client?.Dispose();
                 // threads now will create new instance
             }
         }
@@ -140,8 +142,8 @@ namespace Velmetia.Clients.ServiceGate.Services
                 var (h, c) = this._CreateClient();
                 this._handler = h;
                 this._client = c;
+                return c;
             }
-            return this._client;
         }
         private (HttpClientHandler handler, HttpClient client) _CreateClient()
         {
