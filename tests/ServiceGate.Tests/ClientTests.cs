@@ -80,6 +80,19 @@ namespace ServiceGate.Tests
 			Assert.Equal("123456", read.GetLogOnInfo().TOTPCode);
 			Assert.Equal(TimeSpan.FromMinutes(2), read.GetConnectorSettings().SuspensiveSessionExpiration);
 			Assert.Throws<ArgumentException>(() => new ServiceGateConnectionStringBuilder("Server=x"));
+
+			// A negative timeout written under a culture whose minus sign is not ASCII reads back.
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("sv-SE");
+			try
+			{
+				csb.RequestTimeout = Timeout.InfiniteTimeSpan;
+				Assert.Equal(Timeout.InfiniteTimeSpan, new ServiceGateConnectionStringBuilder(csb.ConnectionString).RequestTimeout);
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
@@ -120,6 +133,10 @@ namespace ServiceGate.Tests
 			using (new LogOnScope(connector, new LogOnInfo("DEMO", new AccessToken(AccessTokenType.Bearer, "access-token"))))
 				Assert.True(connector.LoggedOn);
 			Assert.False(connector.LoggedOn);
+
+			// A TOTP log-on sends the access token too.
+			using (new LogOnScope(connector, new LogOnInfo("DEMO", new AccessToken(AccessTokenType.Bearer, "access-token")) { TOTPCode = "123456" }))
+				Assert.True(connector.LoggedOn);
 		}
 
 		[Theory]
@@ -317,7 +334,7 @@ namespace ServiceGate.Tests
 		#region Job 15: keep-alive and suspensive sessions
 
 		[Fact]
-		public void Job15_KeepAliveRenewsALostSessionAndSuspensiveSessionSleepsAndWakes()
+		public async Task Job15_KeepAliveRenewsALostSessionAndSuspensiveSessionSleepsAndWakes()
 		{
 			// KeepAliveSeconds=11: the connector pings every second (10 s before expiry).
 			var standIn = StandIn.Start("KeepAliveSeconds=11");
@@ -340,8 +357,26 @@ namespace ServiceGate.Tests
 				AssertTwoRecords(suspensive.ProcessRequest(new RetrieveRequest(TwoRecords())));
 				Assert.False(suspensive.IsSuspensiveSessionSespended);
 				Assert.NotEqual(idleSession, suspensive.SessionId);
+
+				// An async request that fails still counts as completed, so the session goes on suspending.
+				await Assert.ThrowsAnyAsync<OperationCanceledException>(() => suspensive.ProcessRequestAsync(new RetrieveRequest(TwoRecords()), new CancellationToken(true)));
+				AssertTwoRecords(await suspensive.ProcessRequestAsync(new RetrieveRequest(TwoRecords())));
+				WaitFor(() => suspensive.IsSuspensiveSessionSespended);
 				suspensive.LogOff();
+
+				// A connector whose log-on failed is not made logged on by its idle timer.
+				var failed = ServiceGateConnector.Create(standIn.Url, settings);
+				await Assert.ThrowsAsync<ConnectorException>(() => failed.LogOnAsync(new LogOnInfo("DEMO", "demo", "wrong")));
+				Thread.Sleep(400);
+				Assert.False(failed.LoggedOn);
 			}
+
+			// A server that keeps failing the keep-alive: the log-on still ends, logged on.
+			using var failing = StandIn.Start("KeepAliveSeconds=none");
+			var failingKeepAlive = ServiceGateConnector.Create(failing.Url, Persistent);
+			failingKeepAlive.LogOn(Demo);
+			Assert.True(failingKeepAlive.LoggedOn);
+			await failingKeepAlive.TryLogOffAsync();
 		}
 
 		#endregion

@@ -134,8 +134,10 @@ namespace Velmetia.Clients.ServiceGate
         {
             if (string.IsNullOrEmpty(this._OriginalStringValue))
             {
-                // Only the numeric fields are compared; the argument must not be null.
-                return (this.Version == versionToCompare.Version &&
+                // Only the numeric fields are compared, and only with a parsed argument; the
+                // argument must not be null.
+                return (string.IsNullOrEmpty(versionToCompare._OriginalStringValue) &&
+                    this.Version == versionToCompare.Version &&
                     this.Patch == versionToCompare.Patch &&
                     this.HotPatch == versionToCompare.HotPatch);
             }

@@ -163,11 +163,11 @@ namespace Velmetia.Clients.ServiceGate
         }
 
         /// <summary>
-        /// A null provider makes the number use the current culture's formatting.
+        /// The number is written in the invariant culture, as it is read back.
         /// </summary>
         private void _SetValue(string keyword, int value)
         {
-            base[keyword] = value.ToString((IFormatProvider)null);
+            base[keyword] = value.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>

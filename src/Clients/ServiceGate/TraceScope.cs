@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -119,13 +120,13 @@ namespace Velmetia.Clients.ServiceGate
         internal readonly bool Enabled;
         internal readonly string File;
         private enum TraceRowKind { Start, End, Info, Caught_Exception, Exception}
-        private Dictionary<int, int> CurrentDepth;
+        private ConcurrentDictionary<int, int> CurrentDepth;
         internal ServiceGateTrace(bool enabled)
         {
             this.Enabled = enabled;
             if ( this.Enabled )
             {
-                CurrentDepth = new Dictionary<int, int>();
+                CurrentDepth = new ConcurrentDictionary<int, int>();
                 File = "C:\\SGA_TRACE.TXT";
                 // Overwrites any previous file. All later rows are appended.
                 FileSupport.WriteAllText(File, string.Format("STARTED: {0}"+Environment.NewLine, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff")), System.Text.Encoding.UTF8);
@@ -221,7 +222,9 @@ namespace Velmetia.Clients.ServiceGate
             }
             sb.Append(Environment.NewLine);
 
-            FileSupport.AppendAllText(File, sb.ToString());
+            // Threads sharing this trace append their rows one at a time.
+            lock ( this.CurrentDepth )
+                FileSupport.AppendAllText(File, sb.ToString());
         }
 
         internal TraceScope CreateScope(string methodName)
@@ -252,7 +255,7 @@ namespace Velmetia.Clients.ServiceGate
             else
             {
                 depth = 0;
-                CurrentDepth.Add(thId, depth);
+                CurrentDepth[thId] = depth;
             }
 
             TraceScope result = new TraceScope(this, thId, depth, methodName, format, args);
@@ -271,7 +274,7 @@ namespace Velmetia.Clients.ServiceGate
             {
                 if ( scopeDepth == 0 )
                 {
-                    CurrentDepth.Remove(threadId);
+                    CurrentDepth.TryRemove(threadId, out depth);
                 }
                 else
                 {

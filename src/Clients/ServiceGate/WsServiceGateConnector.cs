@@ -254,8 +254,9 @@ namespace Velmetia.Clients.ServiceGate
 				}
 				finally
 				{
-					//SessionToken invalidation
-					this.SessionToken = WsServiceGateConnector.SUSPENDED_SESSION_TOKEN;
+					//SessionToken invalidation; a connector that is not logged on stays so
+					if (this.LoggedOn)
+						this.SessionToken = WsServiceGateConnector.SUSPENDED_SESSION_TOKEN;
 				}
 			}
 		}
@@ -393,14 +394,6 @@ namespace Velmetia.Clients.ServiceGate
                 else
                     result = await this.ProcessXmlAsync(xmlRequest, cancellationToken);
 
-				// The activity timer restarts only when every started async call has completed.
-				// Example: 3 started and 2 completed keeps it stopped, 3 and 3 starts it. These
-				// counters are not synchronized.
-				this._ProcessXmlAsyncCallCompletedCount++;
-				if (this._ProcessXmlAsyncCallCount == this._ProcessXmlAsyncCallCompletedCount)
-				{
-					this._StartSessionActivityTimer();
-				}
                 using (TraceScope ts = Trace.CreateScope("_ProcessXmlCompleted"))
                 {
                     // A reply with an "ERROR:" prefix or a <RESULT error is turned into an
@@ -433,13 +426,14 @@ namespace Velmetia.Clients.ServiceGate
                     // has been requested. Errors from the retried call are not retried again.
                     if (!cancellationToken.IsCancellationRequested && this._ShouldTryProcessRequestOnceMore(error))
                     {
+                        bool loggedOn;
                         try
                         {
                             //further attempts will be made after the connector is logged on again
                             if (this._Settings.ConfigureAwait.HasValue)
-                                await this._TryLogOffAndOnAsync(cancellationToken, false).ConfigureAwait(this._Settings.ConfigureAwait.Value);
+                                loggedOn = await this._TryLogOffAndOnAsync(cancellationToken, false).ConfigureAwait(this._Settings.ConfigureAwait.Value);
                             else
-                                await this._TryLogOffAndOnAsync(cancellationToken, false);
+                                loggedOn = await this._TryLogOffAndOnAsync(cancellationToken, false);
                         }
                         catch (Exception ex2)
                         {
@@ -447,22 +441,33 @@ namespace Velmetia.Clients.ServiceGate
                             // log-on failure is kept as the inner exception.
                             throw new InvalidOperationException(ThrowHelper.BuildExceptionString(ex, false), ex2);
                         }
+                        // A re-log-on that fails gives the original error, as ProcessXml does, and
+                        // no retry with the old token.
+                        if (!loggedOn)
+                        {
+                            this.InvokeProcessRequestCompletedEvent(new ProcessRequestCompletedEventArgs(null, error, false));
+                            throw;
+                        }
 
                         // The retry calls the proxy directly, not ProcessXmlAsync, so it is
                         // counted here to keep the started and completed counts balanced.
-                        this._ProcessXmlAsyncCallCount++;
+                        Interlocked.Increment(ref this._ProcessXmlAsyncCallCount);
                         this._StopSessionActivityTimer();
 
                         string result;
-                        if (this._Settings.ConfigureAwait.HasValue)
-                            result = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, xmlRequest, cancellationToken).ConfigureAwait(this._Settings.ConfigureAwait.Value);
-                        else
-                            result = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, xmlRequest, cancellationToken);
-
-                        this._ProcessXmlAsyncCallCompletedCount++;
-                        if (this._ProcessXmlAsyncCallCount == this._ProcessXmlAsyncCallCompletedCount)
+                        try
                         {
-                            this._StartSessionActivityTimer();
+                            if (this._Settings.ConfigureAwait.HasValue)
+                                result = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, xmlRequest, cancellationToken).ConfigureAwait(this._Settings.ConfigureAwait.Value);
+                            else
+                                result = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, xmlRequest, cancellationToken);
+                        }
+                        finally
+                        {
+                            if (Interlocked.Increment(ref this._ProcessXmlAsyncCallCompletedCount) == Interlocked.Read(ref this._ProcessXmlAsyncCallCount))
+                            {
+                                this._StartSessionActivityTimer();
+                            }
                         }
                         using (TraceScope ts2 = Trace.CreateScope("_ProcessXmlCompletedAgain"))
                         {
@@ -632,17 +637,26 @@ namespace Velmetia.Clients.ServiceGate
                 else
                     await this._WakeUpSuspensiveSession();
 
-				// Counted before the await so that the completion check in ProcessRequestAsync
-				// sees this call as outstanding.
-				this._ProcessXmlAsyncCallCount++;
+				// Counted before the await, and completed on every exit, failures included.
+				Interlocked.Increment(ref this._ProcessXmlAsyncCallCount);
 				this._StopSessionActivityTimer();
 
 				this._WsServiceGateProxy.Timeout = (int)this._Settings.RequestTimeout.TotalMilliseconds;
                 string ret;
-                if (this._Settings.ConfigureAwait.HasValue)
-                    ret = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, request, cancellationToken).ConfigureAwait(this._Settings.ConfigureAwait.Value);
-                else
-                    ret = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, request, cancellationToken);
+                try
+                {
+                    if (this._Settings.ConfigureAwait.HasValue)
+                        ret = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, request, cancellationToken).ConfigureAwait(this._Settings.ConfigureAwait.Value);
+                    else
+                        ret = await this._WsServiceGateProxy.ProcessXmlAsync(this.SessionToken, request, cancellationToken);
+                }
+                finally
+                {
+                    // The activity timer restarts only when every started async call has completed.
+                    // Example: 3 started and 2 completed keeps it stopped, 3 and 3 starts it.
+                    if (Interlocked.Increment(ref this._ProcessXmlAsyncCallCompletedCount) == Interlocked.Read(ref this._ProcessXmlAsyncCallCount))
+                        this._StartSessionActivityTimer();
+                }
 
                 return ret;
 			}
@@ -876,9 +890,11 @@ namespace Velmetia.Clients.ServiceGate
 					if (string.IsNullOrEmpty(strRes) || strRes.StartsWith("ERROR"))
 					{
 						// The error count only grows until a successful keep-alive resets it. Each
-						// failure triggers a full log-off and log-on.
+						// failure but that of the first keep-alive after a log-on triggers a full
+						// log-off and log-on, so the log-on's own keep-alive cannot recurse.
 						this._CrashedConnectionCount_ERROR++;
-						(this._TryLogOffAndOnAsync(checkConnectorIsLoggedOn: true)).Wait();
+						if (this._KeepAliveCounter > 1)
+							(this._TryLogOffAndOnAsync(checkConnectorIsLoggedOn: true)).Wait();
 					}
 					else
 					{
@@ -896,7 +912,8 @@ namespace Velmetia.Clients.ServiceGate
 				{
 					ts.WriteCoughtException(ex);
 					this._CrashedConnectionCount_Exception++;
-					(this._TryLogOffAndOnAsync(checkConnectorIsLoggedOn: true)).Wait();
+					if (this._KeepAliveCounter > 1)
+						(this._TryLogOffAndOnAsync(checkConnectorIsLoggedOn: true)).Wait();
 				}
 				finally
 				{
@@ -1219,13 +1236,17 @@ namespace Velmetia.Clients.ServiceGate
 				else
                     result = await this._GetInfoFromDataAsmxAsync("GETLANGUAGES", string.Empty, false, cancellationToken);
 
-				// Empty means the server lacks GETLANGUAGES. The message reads ServerVersion,
-				// which itself makes a blocking call.
+				// Empty means the server lacks GETLANGUAGES. The message names the server version.
 				if (result == string.Empty)
 				{
+					ServerVersionInfo version;
+					if (this._Settings.ConfigureAwait.HasValue)
+						version = await this.GetServerVersionAsync(cancellationToken).ConfigureAwait(this._Settings.ConfigureAwait.Value);
+					else
+						version = await this.GetServerVersionAsync(cancellationToken);
 					throw ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
 						string.Format("GETLANGUAGES action is implemented in application server version 42/43.31.30 and later, but the current server version is {0}.",
-							this.ServerVersion.ToString()));
+							version.ToString()));
 				}
 
 				this._Languages = new LanguageInfoList(result);

@@ -217,12 +217,12 @@ namespace Velmetia.Clients.ServiceGate.Services
             requestContent.Headers.Add("SOAPAction", targetNamespace.NamespaceName + actionName);
 
             HttpResponseMessage responseMessage;
-            // Only LogOn with a non-blank authorization takes this path, matched
+            // Only LogOn or LogOnTOTP with a non-blank authorization takes this path, matched
             // case-insensitively. The Authorization header is set on a one-off client and never on
             // the shared one used by other calls.
-            if ("LogOn".Equals(actionName, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrWhiteSpace(authorization))
+            if (("LogOn".Equals(actionName, StringComparison.OrdinalIgnoreCase) || "LogOnTOTP".Equals(actionName, StringComparison.OrdinalIgnoreCase)) && !string.IsNullOrWhiteSpace(authorization))
             {
-                // This for 'LogOn' can be done asynchronously, only for one call:
+                // This for 'LogOn' and 'LogOnTOTP' can be done asynchronously, only for one call:
                 var httpClient = this._CreateClient();
                 try
                 {

@@ -134,9 +134,9 @@ namespace Velmetia.Clients.ServiceGate.Services
 
             SoapEnvelope envelope;
             if (this.ConfigureAwait.HasValue)
-                envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, null, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
+                envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, authorization, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
             else
-                envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, null, cancellationToken);
+                envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, authorization, cancellationToken);
             string result = envelope.Body.Element(this.targetNamespace + "LogOnTOTPResponse").Element(this.targetNamespace + "LogOnTOTPResult").Value;
             return result;
         }
