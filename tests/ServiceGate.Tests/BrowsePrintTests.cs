@@ -250,6 +250,15 @@ namespace ServiceGate.Tests
 			Assert.Equal(expected.Rows[0].ItemArray, table.Rows[0].ItemArray);
 			Assert.Equal(new object[] { DBNull.Value, "", DBNull.Value, DBNull.Value, false, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value },
 				table.Rows[1].ItemArray);
+
+			// A character XML does not allow is dropped; one outside the basic plane is kept.
+			var text = new DataTable("Text");
+			text.Columns.Add("T", typeof(string));
+			text.Rows.Add("a\u0001b\U0001F600");
+			sw = new StringWriter();
+			using (var writer = XmlWriter.Create(sw))
+				new DatastoreWriter<DataTable>(new DatastoreWriterSettings(mapping, true)).WriteDatastore(writer, text);
+			Assert.Equal("ab\U0001F600", new DatastoreReader<DataTable>().ReadDatastore(ReaderOn(sw.ToString())).Rows[0]["T"]);
 		}
 
 		[Fact]

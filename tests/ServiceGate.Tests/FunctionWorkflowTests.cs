@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
 using Velmetia.WS.ServiceGate;
@@ -161,10 +162,10 @@ namespace ServiceGate.Tests
 			Assert.Equal("<note to=\"all\">hello</note>", RoundTrip<UserActionRequest>(userAction).Message.GetXml());
 			Assert.Equal(ResponseState.Success, Assert.IsType<UserActionResponse>(ServiceGateMessage.GetFromXml("<USERACTIONRESULT STATE=\"SUCCESS\" DATABASENUMBER=\"1\"/>")).State);
 
-			var userInfo = new UserInfoRequest { Include = new Include(new[] { new ExplicitAtrribute("CODE", "X"), new ExplicitAtrribute("NAME") }) };
+			var userInfo = new UserInfoRequest { Include = new Include(new[] { new ExplicitAtrribute("CODE", "X\U0001F600"), new ExplicitAtrribute("NAME") }) };
 			var readInfo = RoundTrip<UserInfoRequest>(userInfo);
 			Assert.Equal(new[] { "CODE", "NAME" }, readInfo.Include.ExplicitAttributes.Select(a => a.AttributeName));
-			Assert.Equal(new object[] { "X", DBNull.Value }, readInfo.Include.ExplicitAttributes.Select(a => a.AttributeValue));
+			Assert.Equal(new object[] { "X\U0001F600", DBNull.Value }, readInfo.Include.ExplicitAttributes.Select(a => a.AttributeValue));
 			var infoResponse = Assert.IsType<UserInfoResponse>(ServiceGateMessage.GetFromXml(
 				"<USERINFORESULT STATE=\"SUCCESS\" DATABASENUMBER=\"1\"><USERINFO userId=\"7\" userLogin=\"jd\" userName=\"John\" name=\"John Doe\" systemRole=\"admin\" " +
 				"email=\"jd@example.com\" givenName=\"John\" surname=\"Doe\" version=\"46.24.50\">" +
@@ -222,6 +223,9 @@ namespace ServiceGate.Tests
 			Assert.True(read.Rows[1]["QTY"].TriggerEvents);
 			Assert.True(read.FileContentIsUsed && read.FileContentFromClientIsUsed);
 			Assert.Equal(new byte[] { 1, 2, 3 }, read.FileContentTemporaryFiles["F1"].Content);
+			var content = new MemoryStream(new byte[] { 1, 2, 3 });
+			Assert.Equal(32, InputFile.CalculateCrc(content).Length);
+			Assert.True(content.CanRead);
 			Assert.Throws<ServiceGateException>(() => read.SingleRow);
 			Assert.Throws<ServiceGateException>(() => read.Rows[0].GetItem("MISSING"));
 			Assert.Throws<ServiceGateException>(() => read.Rows[0]["MISSING"]);

@@ -40,7 +40,7 @@ namespace ServiceGate.Tests
 			classInfo.AttributeInfoList.Add(attribute);
 			classInfo.RelationLeftInfoList.Add(new RelationInfo { RelationNumber = 100, RelFolderNumbers = new[] { 3, 7 }, RelClassNumbers = new int[0],
 				LocalizedLeftNames = Texts("Faktury", "Invoices"), LocalizedRightNames = Texts("Zákazník", "Customer") });
-			classInfo.RelationRightInfoList.Add(new RelationInfo { RelationNumber = 101, RelFolderNumbers = new int[0], RelClassNumbers = new[] { 14 },
+			classInfo.RelationRightInfoList.Add(new RelationInfo { RelationNumber = 101, RelClassNumbers = new[] { 14 },
 				LocalizedLeftNames = Texts("a", "a"), LocalizedRightNames = Texts("b", "b") });
 			classInfo.FolderInfoList.Add(new FolderInfo { FolderNumber = 40, ClassNumber = 12, Mask = "ZK-###", LocalizedNames = Texts("Hlavní", "Main") });
 			classInfo.FunctionInfoList.Add(new FunctionInfo { FunctionNumber = 9, ClassNumber = 12, SymbolicName = "Approve", LocalizedNames = Texts("Schválit", "Approve") });
@@ -60,6 +60,7 @@ namespace ServiceGate.Tests
 			Assert.Equal(new[] { 14 }, Assert.Single(readClass.RelationRightInfoList).RelClassNumbers);
 			Assert.Equal("Main", Assert.Single(readClass.FolderInfoList).GetName("en"));
 			Assert.Equal("Approve", Assert.Single(readClass.FunctionInfoList).SymbolicName);
+			Assert.Equal("Orders", new LocalizedTextInfoList { new LocalizedTextItemInfo(), new LocalizedTextItemInfo("en", "Orders") }.GetText("en"));
 		}
 
 		// Localized texts come as the JSON that XmlGateConvert writes, or as the older BinaryFormatter

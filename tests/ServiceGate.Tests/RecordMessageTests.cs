@@ -70,6 +70,10 @@ namespace ServiceGate.Tests
 			Assert.Equal(new DateTime(2024, 1, 1), readInsert.RecordPeriodsList[0].Start);
 
 			RoundTrip(new RetrieveRequest(new DataRecord(100, 7)) { RetrievalRange = new RecordRetrievalRange { ExcludeCategories = true, IncludedRelations = new IncludedRelationList("5,6") } });
+			var range = new RecordRetrievalRange { ExcludedMasterAttributes = new ExcludedMasterAttributeList("popis"), ExcludedSlaveAttributes = new ExcludedSlaveAttributeList("mnozstvi") };
+			range.Reset();
+			Assert.Equal((null, null), (range.ExcludedMasterAttributes, range.ExcludedSlaveAttributes));
+			Assert.Equal(2, new System.Collections.ArrayList(new DataRecordList(new[] { new DataRecord(100, 1), new DataRecord(100, 2) })).Count);
 			Assert.True(RoundTrip(new DeleteRequest(new DataRecord(100, 7)) { DisableBusinessLogic = true }).DisableBusinessLogic);
 			var select = new QuerySelectRequest { ResultType = QuerySelectResultType.Table, SelectCommand = "select 1", ClassId = 100 };
 			select.RecordPeriodsList.Add(new RecordPeriodInfo { Kind = "Calendar", RecordPeriod = "2024" });
@@ -126,6 +130,14 @@ namespace ServiceGate.Tests
 			UnitOfWorkRequest readUnit = RoundTrip(unit);
 			Assert.IsType<InsertUpdateRequest>(readUnit.ServiceGateRequestList[0]);
 			Assert.Equal(8, Assert.IsType<DeleteRequest>(readUnit.ServiceGateRequestList[1]).Records[0].RecordNumber);
+			var messages = new StringWriter();
+			using (var writer = XmlWriter.Create(messages))
+				unit.ServiceGateRequestList.Write(writer);
+			using (var reader = XmlReader.Create(new StringReader(messages.ToString())))
+			{
+				reader.MoveToContent();
+				Assert.Equal(new[] { typeof(InsertUpdateRequest), typeof(DeleteRequest) }, new ServiceGateMessageList(reader).Select(m => m.GetType()));
+			}
 
 			var done = Assert.IsType<UnitOfWorkResponse>(ServiceGateMessage.GetFromXml(
 				"<UNITOFWORKRESULT STATE=\"SUCCESS\" " + Times + "><INSERTUPDATERESULT STATE=\"SUCCESS\" " + Times + "><RECORD ID=\"7\"/>" +

@@ -103,7 +103,7 @@ namespace Velmetia.WS.ServiceGate
                         default:
                             // EDITSTYLEINFO is the only child element accepted. Any other name is
                             // handed to ThrowHelper.
-                            ThrowHelper.UnexpectedElement(reader, "headerStyle", "bodyStyle");
+                            ThrowHelper.UnexpectedElement(reader, EditStyleInfo.ClassElementName);
                             break;
                     }
                 }

@@ -221,7 +221,6 @@ namespace Velmetia.WS.ServiceGate
 			writer.WriteAttributeString("totalRowCount", XmlGateConvert.ToString(TotalRowCount));
 			writer.WriteAttributeString("rowsType", XmlGateConvert.FromRecordDataRowType(RowsType));
 
-			// Column styles are not written here, so a write followed by a read drops them.
 			if (ColumnsInfo != null)
 			{
 				ColumnsInfo.Write(writer);
@@ -230,6 +229,11 @@ namespace Velmetia.WS.ServiceGate
 			if (RowsInfoIncidence != null)
 			{
 				RowsInfoIncidence.Write(writer);
+			}
+
+			if (ColumnStyles != null)
+			{
+				ColumnStyles.Write(writer);
 			}
 
 			if (Data != null)

@@ -71,7 +71,7 @@ namespace Velmetia.WS.ServiceGate
         string _RemoveInvalidXmlChars(string text)
         {
             if (String.IsNullOrEmpty(text)) return text;
-            var validXmlChars = text.Where(ch => XmlConvert.IsXmlChar(ch)).ToArray();
+            var validXmlChars = text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
             return new string(validXmlChars);
         }
 
@@ -120,7 +120,7 @@ namespace Velmetia.WS.ServiceGate
                             {
                                 // An empty string is written as an empty element, which reads back
                                 // as String.Empty for string columns only.
-                                writer.WriteElementString(column.ColumnName, XmlGateConvert.ToString(row[column]));
+                                writer.WriteElementString(column.ColumnName, _RemoveInvalidXmlChars(XmlGateConvert.ToString(row[column])));
                             }
 
                             break;

@@ -135,12 +135,11 @@ namespace Velmetia.WS.ServiceGate
 				return String.Empty;
 
 			StringBuilder sb = new StringBuilder();
-			using (var bufferedStream = new BufferedStream(content, 1024 * 32))
+			// The buffered wrapper is not disposed: that would close the caller's stream.
+			var bufferedStream = new BufferedStream(content, 1024 * 32);
+			foreach (byte b in algorithm.ComputeHash(bufferedStream))
 			{
-				foreach (byte b in algorithm.ComputeHash(bufferedStream))
-				{
-					sb.AppendFormat("{0:x2}", b);
-				}
+				sb.AppendFormat("{0:x2}", b);
 			}
 			return sb.ToString();
 		}

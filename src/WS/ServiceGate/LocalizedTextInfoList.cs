@@ -68,7 +68,7 @@ namespace Velmetia.WS.ServiceGate
         /// <summary>
         /// Jeden prvek získaný pole daného jazyka
         /// </summary>
-        public LocalizedTextItemInfo this[string languageId] { get { return this.FirstOrDefault(t => t.LangId.Equals(languageId)); } }
+        public LocalizedTextItemInfo this[string languageId] { get { return this.FirstOrDefault(t => string.Equals(t.LangId, languageId)); } }
 
         /// <summary>
         /// Text daného jazyka

@@ -380,6 +380,11 @@ namespace Velmetia.WS.ServiceGate
                 // Have the output transformed and return the ServiceGateMessage out of it.
                 return GetFromStream(outputStream, null);
             }
+            else if (messageType == null)
+            {
+                // Non-system or non-XML input has no message type of its own to fall back on.
+                throw new ServiceGateException("The transform handler returned no message and wrote no output.");
+            }
             else
             {
                 // Returned null ServiceGateMessage, but nothing written to output either. Fall back 

@@ -375,6 +375,9 @@ namespace Velmetia.WS.ServiceGate
         /// </summary>
         public new const string ClassElementName = "CURRENTCUSTOMRECORDPERIODSINFOS";
 
+        /// <summary>Writes the CURRENTCUSTOMRECORDPERIODSINFOS element.</summary>
+        public new void Write(XmlWriter writer) => Write(writer, ClassElementName);
+
         internal CurrentCustomRecordPeriodsInfoList() : base() { }
         internal CurrentCustomRecordPeriodsInfoList(XmlReader reader)
         {
@@ -409,6 +412,9 @@ namespace Velmetia.WS.ServiceGate
         /// </summary>
         public new const string ClassElementName = "CUSTOMRECORDPERIODSINFOS";
 
+        /// <summary>Writes the CUSTOMRECORDPERIODSINFOS element.</summary>
+        public new void Write(XmlWriter writer) => Write(writer, ClassElementName);
+
         internal CustomRecordPeriodsInfoList() : base() { }
         internal CustomRecordPeriodsInfoList(XmlReader reader)
         {
@@ -442,6 +448,9 @@ namespace Velmetia.WS.ServiceGate
         /// Class element name.
         /// </summary>
         public new const string ClassElementName = "RECORDPERIODSINFOS";
+
+        /// <summary>Writes the RECORDPERIODSINFOS element.</summary>
+        public new void Write(XmlWriter writer) => Write(writer, ClassElementName);
 
         internal RecordPeriodsInfoList() : base() { }
         internal RecordPeriodsInfoList(XmlReader reader)

@@ -774,8 +774,8 @@ namespace Velmetia.WS.ServiceGate
 			// Null and empty strings come back unchanged.
 			if (string.IsNullOrEmpty(text))
 				return text;
-			// Each UTF-16 code unit is checked alone, so surrogate halves are judged separately.
-			var validXmlChars = text.Where(ch => XmlConvert.IsXmlChar(ch)).ToArray();
+			// A surrogate pair is kept whole; a lone half is removed.
+			var validXmlChars = text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
 			return new string(validXmlChars);
 		}
 

@@ -166,6 +166,8 @@ namespace Velmetia.WS.ServiceGate
 		{
 			this.MasterOnly = false;
 			this.IncludedRelations = null;
+			this.ExcludedMasterAttributes = null;
+			this.ExcludedSlaveAttributes = null;
 			this.ExcludeStaticRelations = RecordDataRowScope.None;
 			this.ExcludeDynamicRelations = RecordDataRowScope.None;
 			this.ExcludeCategories = false;

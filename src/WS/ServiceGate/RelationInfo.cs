@@ -148,10 +148,10 @@ namespace Velmetia.WS.ServiceGate
             writer.WriteAttributeString(nameof(RelColumnRefer), XmlGateConvert.ToString(this.RelColumnRefer));
             writer.WriteAttributeString(nameof(RelColumnName), XmlGateConvert.ToString(this.RelColumnName));
             // Joins with "," and no spaces, the format the reader splits. [3, 7] becomes "3,7",
-            // and an empty array becomes "", which reads back as an empty array.
-            writer.WriteAttributeString(nameof(RelFolderNumbers), String.Join(",", this.RelFolderNumbers.ToArray()));
+            // and an empty or unassigned array becomes "", which reads back as an empty array.
+            writer.WriteAttributeString(nameof(RelFolderNumbers), String.Join(",", this.RelFolderNumbers ?? new int[0]));
             // Same comma-separated format as RelFolderNumbers.
-            writer.WriteAttributeString(nameof(RelClassNumbers), String.Join(",", this.RelClassNumbers.ToArray()));
+            writer.WriteAttributeString(nameof(RelClassNumbers), String.Join(",", this.RelClassNumbers ?? new int[0]));
             writer.WriteAttributeString(nameof(TransferOnNewEntry), XmlGateConvert.ToString(this.TransferOnNewEntry));
             writer.WriteAttributeString(nameof(TransferOnTransformedRecord), XmlGateConvert.ToString(this.TransferOnTransformedRecord));
             writer.WriteAttributeString(nameof(HideOnLeft), XmlGateConvert.ToString(this.HideOnLeft));

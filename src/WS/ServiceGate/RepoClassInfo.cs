@@ -721,8 +721,10 @@ namespace Velmetia.WS.ServiceGate {
                     switch (reader.Name) {
                         case "CLASSDEFINITION":
                             // Unlike the request reader, this keeps definitions even when their
-                            // namespace or symbolic name is empty.
+                            // namespace or symbolic name is empty. The constructor reads only
+                            // attributes, so the element is then skipped.
                             this.Add(new ClassDefinition(reader));
+                            XmlReadingSupport.SkipCurrentElement(reader);
                             break;
                         default:
                             ThrowHelper.UnexpectedElement(reader, "column");

@@ -58,7 +58,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns></returns>
         public static string BinarySerializeToBase64<T>(this T obj) where T : class
         {
-            return Convert.ToBase64String(BinarySerialize(obj), Base64FormattingOptions.None);
+            // A null object gives null, as BinarySerialize does.
+            return obj == null ? null : Convert.ToBase64String(BinarySerialize(obj), Base64FormattingOptions.None);
         }
 
         /// <summary>

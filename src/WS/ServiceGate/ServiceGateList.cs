@@ -177,7 +177,7 @@ namespace Velmetia.WS.ServiceGate
 
             for(int i = 0; i < _List.Count; i++)
             {
-                sb.Append(_List[i].ToString());
+                sb.Append(_List[i]?.ToString());
                 if (i < _List.Count - 1)
                     sb.Append(separator);
             }
@@ -284,7 +284,7 @@ namespace Velmetia.WS.ServiceGate
 
         void ICollection.CopyTo(Array array, int index)
         {
-            this.CopyTo((T[])array, index);
+            ((ICollection)_List).CopyTo(array, index);
         }
 
         int ICollection.Count
@@ -458,7 +458,7 @@ namespace Velmetia.WS.ServiceGate
 
             for(int i = 0; i < _List.Count; i++)
             {
-                sb.Append(_List[i].ToString());
+                sb.Append(_List[i]?.ToString());
                 if (i < _List.Count - 1)
                     sb.Append(separator);
             }

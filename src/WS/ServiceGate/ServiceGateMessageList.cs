@@ -2,6 +2,7 @@ namespace Velmetia.WS.ServiceGate
 {
 	using System;
 	using System.Collections.Generic;
+	using System.IO;
 	using System.Xml;
 
 	/// <summary>
@@ -74,16 +75,13 @@ namespace Velmetia.WS.ServiceGate
 			if (XmlReadingSupport.MoveToFirstChildElement(reader))
 			{
 				int baseDepth = reader.Depth;
-				// Each child passes through UnexpectedElement, which skips it and adds nothing.
-				// The loop relies on the skip leaving the reader on the next sibling at this depth
-				// or on the parent's closing tag.
+				// Each child is one message, read whole as in UnitOfWorkRequest; ReadOuterXml
+				// leaves the reader on the next sibling at this depth or on the parent's closing tag.
 				while (reader.Depth == baseDepth)
 				{
-					string readerName = reader.Name;
-					switch (readerName)
-					{
-						default: ThrowHelper.UnexpectedElement(reader, "RECORD"); break;
-					}
+					using (StringReader stringReader = new StringReader(reader.ReadOuterXml().Replace("\r", "&#xD;")))
+					using (XmlReader innerReader = XmlReader.Create(stringReader, ServiceGateMessage.ReaderSettings))
+						this.Add(ServiceGateMessage.GetFromXmlReader(innerReader, null));
 				}
 				// For an empty wrapper, MoveToFirstChildElement already returned false and this is
 				// not reached.

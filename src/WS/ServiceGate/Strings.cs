@@ -50,8 +50,8 @@ namespace Velmetia.WS.ServiceGate
             // Null and empty strings are returned as they are, so null stays null.
             if (string.IsNullOrEmpty(text)) return text;
 
-            // Checks single chars, so each half of a surrogate pair is tested on its own.
-            char[] validXmlChars = text.Where(c => XmlConvert.IsXmlChar(c)).ToArray();
+            // A surrogate pair is kept whole; a lone half is removed.
+            char[] validXmlChars = text.Where((c, i) => XmlConvert.IsXmlChar(c) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
             return new string(validXmlChars);
         }
     }

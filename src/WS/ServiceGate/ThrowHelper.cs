@@ -42,7 +42,7 @@ namespace Velmetia.WS.ServiceGate
 			Exception innerException)
 		{
 			// The exception is returned, not thrown, and the caller must throw it.
-			string message = string.Format("SqlConvert_ConvertFailed", fromType.FullName, toType.FullName);
+			string message = string.Format("Conversion from {0} to {1} failed.", fromType.FullName, toType.FullName);
 			ArgumentException e = new ArgumentException(message, innerException);
 			return e;
 		}

@@ -73,20 +73,25 @@ namespace Velmetia.WS.ServiceGate
 						byte[] binaryContent;
 						// The decoded bytes are streamed to disk in 4096-byte chunks and then read
 						// back whole, so the final array is still built entirely in memory.
-						using (FileStream outputStream = File.Create(tempFilePath))
+						try
 						{
-							byte[] reBuffer = new byte[4096];
-							int recnt;
-							while ((recnt = reader.ReadContentAsBase64(reBuffer, 0, reBuffer.Length)) > 0)
+							using (FileStream outputStream = File.Create(tempFilePath))
 							{
-								outputStream.Write(reBuffer, 0, recnt);
+								byte[] reBuffer = new byte[4096];
+								int recnt;
+								while ((recnt = reader.ReadContentAsBase64(reBuffer, 0, reBuffer.Length)) > 0)
+								{
+									outputStream.Write(reBuffer, 0, recnt);
+								}
 							}
+							binaryContent = File.ReadAllBytes(tempFilePath);
+							SetBinaryData(binaryContent);
 						}
-						binaryContent = File.ReadAllBytes(tempFilePath);
-						SetBinaryData(binaryContent);
-						// Deletion is left out of a finally block, so if decoding throws, the temp
-						// file stays on disk.
-						_DeleteTempFile(tempFilePath);
+						finally
+						{
+							// Also when decoding throws, so no temp file stays on disk.
+							_DeleteTempFile(tempFilePath);
+						}
 					}
 					else SetBinaryData(Convert.FromBase64String(reader.ReadContentAsString()));
 				}
@@ -442,17 +447,23 @@ namespace Velmetia.WS.ServiceGate
 			// base64 string, which would be about a third larger than the array.
 			if(_BinaryData.Length > StreamThreshold && readableTempFilePath != String.Empty)
 			{
-				File.WriteAllBytes(readableTempFilePath, _BinaryData);
-				using (FileStream fs = File.OpenRead(readableTempFilePath))
+				try
 				{
-					byte[] wrBuffer = new byte[4096];
-					int countRead;
-					while ((countRead = fs.Read(wrBuffer, 0, wrBuffer.Length)) > 0)
+					File.WriteAllBytes(readableTempFilePath, _BinaryData);
+					using (FileStream fs = File.OpenRead(readableTempFilePath))
 					{
-						writer.WriteBase64(wrBuffer, 0, countRead);
+						byte[] wrBuffer = new byte[4096];
+						int countRead;
+						while ((countRead = fs.Read(wrBuffer, 0, wrBuffer.Length)) > 0)
+						{
+							writer.WriteBase64(wrBuffer, 0, countRead);
+						}
 					}
 				}
-				_DeleteTempFile(readableTempFilePath);
+				finally
+				{
+					_DeleteTempFile(readableTempFilePath);
+				}
 			}
 			else
 			{
