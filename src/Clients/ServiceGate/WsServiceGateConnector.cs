@@ -464,10 +464,7 @@ namespace Velmetia.Clients.ServiceGate
                         }
                         finally
                         {
-                            if (Interlocked.Increment(ref this._ProcessXmlAsyncCallCompletedCount) == Interlocked.Read(ref this._ProcessXmlAsyncCallCount))
-                            {
-                                this._StartSessionActivityTimer();
-                            }
+                            this._CompleteProcessXmlAsyncCall();
                         }
                         using (TraceScope ts2 = Trace.CreateScope("_ProcessXmlCompletedAgain"))
                         {
@@ -652,14 +649,21 @@ namespace Velmetia.Clients.ServiceGate
                 }
                 finally
                 {
-                    // The activity timer restarts only when every started async call has completed.
-                    // Example: 3 started and 2 completed keeps it stopped, 3 and 3 starts it.
-                    if (Interlocked.Increment(ref this._ProcessXmlAsyncCallCompletedCount) == Interlocked.Read(ref this._ProcessXmlAsyncCallCount))
-                        this._StartSessionActivityTimer();
+                    this._CompleteProcessXmlAsyncCall();
                 }
 
                 return ret;
 			}
+		}
+
+		/// <summary>
+		/// Counts a finished async call, failed or not. The activity timer restarts only when every
+		/// started async call has completed: 3 started and 2 completed keeps it stopped, 3 and 3 starts it.
+		/// </summary>
+		private void _CompleteProcessXmlAsyncCall()
+		{
+			if (Interlocked.Increment(ref this._ProcessXmlAsyncCallCompletedCount) == Interlocked.Read(ref this._ProcessXmlAsyncCallCount))
+				this._StartSessionActivityTimer();
 		}
 
 		private void _CheckLogOnInfoIsNotNull()

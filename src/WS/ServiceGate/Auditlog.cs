@@ -218,9 +218,7 @@ namespace Velmetia.WS.ServiceGate
 
         private string _RemoveInvalidXmlChars(string text)
         {
-            if (text == null) return null;
-            var ret = new string(text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray());
-            return ret;
+            return Strings.RemoveInvalidXmlChars(text);
         }
     }
 }

@@ -70,9 +70,7 @@ namespace Velmetia.WS.ServiceGate
 
         string _RemoveInvalidXmlChars(string text)
         {
-            if (String.IsNullOrEmpty(text)) return text;
-            var validXmlChars = text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
-            return new string(validXmlChars);
+            return Strings.RemoveInvalidXmlChars(text);
         }
 
 

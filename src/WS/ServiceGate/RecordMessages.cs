@@ -772,11 +772,7 @@ namespace Velmetia.WS.ServiceGate
 		private string _RemoveInvalidXmlChars(string text)
 		{
 			// Null and empty strings come back unchanged.
-			if (string.IsNullOrEmpty(text))
-				return text;
-			// A surrogate pair is kept whole; a lone half is removed.
-			var validXmlChars = text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
-			return new string(validXmlChars);
+			return Strings.RemoveInvalidXmlChars(text);
 		}
 
 		internal override void OnNonRecordElement(object? sender, NonRecordElementReadEventArgs e)

@@ -69,9 +69,7 @@ namespace Velmetia.WS.ServiceGate
 
         private string _RemoveInvalidXmlChars(string text)
         {
-            if (string.IsNullOrEmpty(text)) return text;
-            var validChars = text.Where((ch, i) => XmlConvert.IsXmlChar(ch) || char.IsSurrogatePair(text, i) || (i > 0 && char.IsSurrogatePair(text, i - 1))).ToArray();
-            return new string(validChars);
+            return Strings.RemoveInvalidXmlChars(text);
         }
         #endregion
 
