@@ -26,7 +26,6 @@ namespace ServiceGate.Tests
 			return reader;
 		}
 
-		// Job 4
 		[Fact]
 		public void BrowseRequestAndResponseRoundTrip()
 		{
@@ -77,7 +76,6 @@ namespace ServiceGate.Tests
 			Assert.Equal(2, readResponse.Data.MainTable.Rows[1]["Id"]);
 		}
 
-		// Job 5
 		[Theory]
 		[InlineData(PrintingTarget.File)]
 		[InlineData(PrintingTarget.Printer)]

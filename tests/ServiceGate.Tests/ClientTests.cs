@@ -11,7 +11,7 @@ using Xunit;
 namespace ServiceGate.Tests
 {
 	/// <summary>
-	/// Jobs 11 to 16: the connector against the application server's stand-in (stubs/ServiceGateServer),
+	/// The connector against the application server's stand-in (stubs/ServiceGateServer),
 	/// which each test starts on 127.0.0.1 and stops after.
 	/// </summary>
 	public class ClientTests
@@ -36,10 +36,10 @@ namespace ServiceGate.Tests
 			Assert.True(condition());
 		}
 
-		#region Job 11: creating a connector
+		#region Creating a connector
 
 		[Fact]
-		public void Job11_CreatesConnectorFromUrlSettingsOrConnectionString()
+		public void CreatesConnectorFromUrlSettingsOrConnectionString()
 		{
 			using var standIn = StandIn.Start();
 			var fromUrl = ServiceGateConnector.Create(standIn.Url.TrimEnd('/'));
@@ -113,10 +113,10 @@ namespace ServiceGate.Tests
 		}
 
 		#endregion
-		#region Job 12: LogOn, LogOff
+		#region LogOn, LogOff
 
 		[Fact]
-		public async Task Job12_LogsOnWithPasswordTotpOrAccessTokenAndLogsOff()
+		public async Task LogsOnWithPasswordTotpOrAccessTokenAndLogsOff()
 		{
 			using var standIn = StandIn.Start();
 			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
@@ -171,10 +171,10 @@ namespace ServiceGate.Tests
 		}
 
 		#endregion
-		#region Job 13: ProcessXml, ProcessRequest
+		#region ProcessXml, ProcessRequest
 
 		[Fact]
-		public async Task Job13_ProcessesXmlAndRequestsSyncAndAsync()
+		public async Task ProcessesXmlAndRequestsSyncAndAsync()
 		{
 			using var standIn = StandIn.Start();
 			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
@@ -281,10 +281,10 @@ namespace ServiceGate.Tests
 		}
 
 		#endregion
-		#region Job 14: server information
+		#region Server information
 
 		[Fact]
-		public async Task Job14_ReadsProfilesLanguagesVersionTokensAndRedirect()
+		public async Task ReadsProfilesLanguagesVersionTokensAndRedirect()
 		{
 			using var standIn = StandIn.Start();
 			var connector = ServiceGateConnector.Create(standIn.Url, Persistent);
@@ -331,10 +331,10 @@ namespace ServiceGate.Tests
 		}
 
 		#endregion
-		#region Job 15: keep-alive and suspensive sessions
+		#region Keep-alive and suspensive sessions
 
 		[Fact]
-		public async Task Job15_KeepAliveRenewsALostSessionAndSuspensiveSessionSleepsAndWakes()
+		public async Task KeepAliveRenewsALostSessionAndSuspensiveSessionSleepsAndWakes()
 		{
 			// KeepAliveSeconds=11: the connector pings every second (10 s before expiry).
 			var standIn = StandIn.Start("KeepAliveSeconds=11");
@@ -380,10 +380,10 @@ namespace ServiceGate.Tests
 		}
 
 		#endregion
-		#region Job 16: tracing
+		#region Tracing
 
 		[Fact]
-		public void Job16_TracesEachCallWhenEnableTracingIsSet()
+		public void TracesEachCallWhenEnableTracingIsSet()
 		{
 			using var standIn = StandIn.Start();
 			var settings = Persistent;

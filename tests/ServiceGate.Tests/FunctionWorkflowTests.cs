@@ -25,7 +25,7 @@ namespace ServiceGate.Tests
 			return table;
 		}
 
-		// Job 6: RunFunction request and response.
+		// RunFunction request and response.
 		[Fact]
 		public void RunFunctionRequestAndResponseRoundTrip()
 		{
@@ -109,7 +109,7 @@ namespace ServiceGate.Tests
 				(entry.AuditlogEntryId, entry.When, entry.Severity, entry.Level, entry.Message, entry.ReferencedRecord.ClassId));
 		}
 
-		// Job 7: WorkflowMenu and RunWorkflowAction.
+		// WorkflowMenu and RunWorkflowAction.
 		[Fact]
 		public void WorkflowRequestsAndResponsesRoundTrip()
 		{
@@ -153,7 +153,7 @@ namespace ServiceGate.Tests
 			Assert.Equal(("<note>hello</note>", "trace-1"), (read.Message.GetXml(), read.HttpContextInfo.TraceIdentifier));
 		}
 
-		// Job 8: UserAction, UserInfo, PeriodInfo.
+		// UserAction, UserInfo, PeriodInfo.
 		[Fact]
 		public void UserActionUserInfoAndPeriodInfoRoundTrip()
 		{

@@ -16,7 +16,6 @@ namespace ServiceGate.Tests
 			return new LocalizedTextInfoList { new LocalizedTextItemInfo("cs", cs), new LocalizedTextItemInfo("en", en) };
 		}
 
-		// Job 9
 		[Fact]
 		public void RepoClassInfoRequestAndResponseRoundTrip()
 		{
@@ -84,7 +83,6 @@ namespace ServiceGate.Tests
 			Assert.Equal((cs, en), (classInfo.Name, classInfo.GetName("en")));
 		}
 
-		// Job 10
 		[Fact]
 		public void RequestWithHttpContextLoadsFromFileAndDocumentAndResponseTransforms()
 		{

@@ -45,7 +45,7 @@ namespace ServiceGate.Tests
 		}
 
 		[Fact]
-		public void Job1_RecordRequestsRoundTripAndResponsesAreRead()
+		public void RecordRequestsRoundTripAndResponsesAreRead()
 		{
 			var insert = new InsertUpdateRequest(CreateOrder())
 			{
@@ -92,7 +92,7 @@ namespace ServiceGate.Tests
 		}
 
 		[Fact]
-		public void Job2_MergeReplicationAndResetRoundTripAndResponsesAreRead()
+		public void MergeReplicationAndResetRoundTripAndResponsesAreRead()
 		{
 			var merge = new MergeRequest { DestinationRecord = new DataRecord(100, 1) };
 			merge.SourceRecords.Add(new DataRecord(100, 2));
@@ -122,7 +122,7 @@ namespace ServiceGate.Tests
 		}
 
 		[Fact]
-		public void Job3_UnitOfWorkAndResultResponse()
+		public void UnitOfWorkAndResultResponse()
 		{
 			var unit = new UnitOfWorkRequest();
 			unit.ServiceGateRequestList.Add(new InsertUpdateRequest(CreateOrder()));
