@@ -144,9 +144,9 @@ namespace Velmetia.WS.ServiceGate
 			this.FullDbName = reader.GetAttribute("fullDbName");
             // A missing relation number reads as -1; only positive numbers are kept, so 0 and
             // below leave the default 0.
-            int rn = XmlGateConvert.ToInt32(reader.GetAttribute("relationNumber"), -1);
-			if(rn > 0)
-                this.RelationNumber = rn;
+            int relationNumber = XmlGateConvert.ToInt32(reader.GetAttribute("relationNumber"), -1);
+			if(relationNumber > 0)
+                this.RelationNumber = relationNumber;
 
 			if (XmlReadingSupport.MoveToFirstChildElement(reader))
 			{	// <EDITSTYLEINFO>

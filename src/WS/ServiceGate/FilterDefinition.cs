@@ -769,8 +769,8 @@ namespace Velmetia.WS.ServiceGate
         {
             // The result is an XML element string, not a plain date. CreateFromXmlString reads it
             // back.
-            System.Xml.Linq.XElement str = new System.Xml.Linq.XElement(ClassElementName, DateTime, new System.Xml.Linq.XAttribute(System.Xml.Linq.XName.Get("type"), Type.ToString()));
-            return str.ToString();
+            System.Xml.Linq.XElement element = new System.Xml.Linq.XElement(ClassElementName, DateTime, new System.Xml.Linq.XAttribute(System.Xml.Linq.XName.Get("type"), Type.ToString()));
+            return element.ToString();
         }
         /// <summary>
         /// The format and provider are ignored, and the same XML string is returned as from

@@ -130,8 +130,8 @@ namespace Velmetia.WS.ServiceGate
         {
             if (XmlReadingSupport.MoveToFirstChildElement(reader))
             {
-                int parentDepth = reader.Depth;
-                while (reader.Depth == parentDepth)
+                int depth = reader.Depth;
+                while (reader.Depth == depth)
                 {
                     switch (reader.Name)
                     {
