@@ -49,10 +49,10 @@ namespace Velmetia.WS.ServiceGate
 		/// </summary>
 		public int BrowseId
 		{
-			get { return _BorowseId; }
-			set { _BorowseId = value; }
+			get { return _BrowseId; }
+			set { _BrowseId = value; }
 		}
-		int _BorowseId;
+		int _BrowseId;
 
 
 		/// <summary>

@@ -77,11 +77,11 @@ namespace Velmetia.WS.ServiceGate
             writer.WriteStartElement(BrowseTemplateInfo.ClassElementName);
             // Attributes must be written right after the start element and before any child
             // content.
-            this.WriteBrowseTemplateInfoAtributes(writer);
+            this.WriteBrowseTemplateInfoAttributes(writer);
             this.BrowseColumnInfoList.Write(writer);
             writer.WriteEndElement();
         }
-        internal void WriteBrowseTemplateInfoAtributes(System.Xml.XmlWriter writer)
+        internal void WriteBrowseTemplateInfoAttributes(System.Xml.XmlWriter writer)
         {
             writer.WriteAttributeString("Typ", XmlGateConvert.ToString(this.Typ));
             writer.WriteAttributeString("DefaultFilter", XmlGateConvert.ToString(this.DefaultFilter));
