@@ -1,8 +1,5 @@
 using System;
-using System.Xml.Serialization;
-using Velmetia.WS.ServiceGate;
 using System.Xml;
-using System.Security.Cryptography;
 
 namespace Velmetia.WS.ServiceGate
 {
