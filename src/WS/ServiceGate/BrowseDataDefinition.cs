@@ -308,7 +308,7 @@ namespace Velmetia.WS.ServiceGate
 			browseRequest.SortOrder = this.SortOrder;
 
 			// The bounds request everything, starting at 1 with no upper limit.
-			browseRequest.Bounds.LowerBound = 1;
+			browseRequest.Bounds.LowerBound = BrowseRetrievalBounds.LowerDefault;
 			browseRequest.Bounds.UpperBound = BrowseRetrievalBounds.UpperUnbounded;
 			return browseRequest;
 		}
