@@ -3,7 +3,7 @@ using System.Xml;
 namespace Velmetia.WS.ServiceGate
 {
 	/// <summary>
-	/// A response of the <see cref="Browse"/> request. It contains subnodes like columnsInfo and data.
+	/// A response of the <see cref="BrowseRequest"/> request. It contains subnodes like columnsInfo and data.
 	/// </summary>
 	public sealed class BrowseResponse : ServiceGateResponse
 	{
