@@ -52,13 +52,13 @@ namespace Velmetia.WS.ServiceGate
 			XmlReadingSupport.CheckElement(reader, this.GetClassElementName());
 			// The attribute decides how the first text child is read: as base64 when set,
 			// otherwise as plain text inside the fragment.
-			bool isConversionBoolean = 
+			bool isBase64Conversion = 
 		    XmlGateConvert.ToBase64ConversionBoolean(reader.GetAttribute("Base64Conversion"));
 			if(XmlReadingSupport.MoveToFirstChildElementOrText(reader))
 			{
 				// Base64 decoding is used only when the first child is text; an element child is
 				// copied into the fragment even when the attribute asks for conversion.
-				if(reader.NodeType == XmlNodeType.Text && isConversionBoolean)
+				if(reader.NodeType == XmlNodeType.Text && isBase64Conversion)
 				{
 					// An empty path marks that no temp file could be made, and the code then falls
 					// back to decoding the whole string in memory.
@@ -77,11 +77,11 @@ namespace Velmetia.WS.ServiceGate
 						{
 							using (FileStream outputStream = File.Create(tempFilePath))
 							{
-								byte[] reBuffer = new byte[4096];
-								int recnt;
-								while ((recnt = reader.ReadContentAsBase64(reBuffer, 0, reBuffer.Length)) > 0)
+								byte[] readBuffer = new byte[4096];
+								int readCount;
+								while ((readCount = reader.ReadContentAsBase64(readBuffer, 0, readBuffer.Length)) > 0)
 								{
-									outputStream.Write(reBuffer, 0, recnt);
+									outputStream.Write(readBuffer, 0, readCount);
 								}
 							}
 							binaryContent = File.ReadAllBytes(tempFilePath);
@@ -130,7 +130,7 @@ namespace Velmetia.WS.ServiceGate
 			{
 				// An element with no content becomes an empty value of the kind its attribute
 				// names: an empty byte array or empty text.
-				if(isConversionBoolean)
+				if(isBase64Conversion)
 				{
 					SetBinaryData(Convert.FromBase64String(String.Empty));
 				}
@@ -437,20 +437,20 @@ namespace Velmetia.WS.ServiceGate
 			}
 			// A temp file is created on every binary write, even below the threshold, and is
 			// removed again in the else branch.
-			string readableTempFilePath = String.Empty;
+			string tempFilePath = String.Empty;
 			try
 			{
-				readableTempFilePath = Path.GetTempFileName();
+				tempFilePath = Path.GetTempFileName();
 			}
 			catch {}
 			// Above the threshold the bytes go out in 4096-byte base64 chunks instead of one
 			// base64 string, which would be about a third larger than the array.
-			if(_BinaryData.Length > StreamThreshold && readableTempFilePath != String.Empty)
+			if(_BinaryData.Length > StreamThreshold && tempFilePath != String.Empty)
 			{
 				try
 				{
-					File.WriteAllBytes(readableTempFilePath, _BinaryData);
-					using (FileStream fs = File.OpenRead(readableTempFilePath))
+					File.WriteAllBytes(tempFilePath, _BinaryData);
+					using (FileStream fs = File.OpenRead(tempFilePath))
 					{
 						byte[] wrBuffer = new byte[4096];
 						int countRead;
@@ -462,14 +462,14 @@ namespace Velmetia.WS.ServiceGate
 				}
 				finally
 				{
-					_DeleteTempFile(readableTempFilePath);
+					_DeleteTempFile(tempFilePath);
 				}
 			}
 			else
 			{
 				// Removes the file that GetTempFileName created, since this branch does not use
 				// it.
-				if (readableTempFilePath != String.Empty) _DeleteTempFile(readableTempFilePath);
+				if (tempFilePath != String.Empty) _DeleteTempFile(tempFilePath);
 				writer.WriteString(Convert.ToBase64String(_BinaryData));
 			}
 		}
@@ -485,8 +485,7 @@ namespace Velmetia.WS.ServiceGate
 			// Rewinds the shared stream first, so each reader starts at the beginning; a reader
 			// and a writer open on the same stream at once disturb each other's position.
 			_XmlFragmentData.Seek(0, SeekOrigin.Begin);
-            XmlReader retVal = this.CreateReaderInstance(_XmlFragmentData);
-			return retVal;
+            return this.CreateReaderInstance(_XmlFragmentData);
 		}
 
 		/// <summary>
@@ -519,8 +518,7 @@ namespace Velmetia.WS.ServiceGate
 			// so every writer from here starts empty.
 			this.ClearData();
 			_XmlFragmentData = new MemoryStream();
-			XmlWriter retVal = XmlWriter.Create(_XmlFragmentData, FragmentWriterSettings);
-			return retVal;
+			return XmlWriter.Create(_XmlFragmentData, FragmentWriterSettings);
 		}
 
 		/// <summary>
@@ -540,8 +538,7 @@ namespace Velmetia.WS.ServiceGate
 				// Appending goes to the end of the existing bytes; nothing checks that the
 				// combined fragment is still well-formed.
 				_XmlFragmentData.Seek(0, SeekOrigin.End);
-				XmlWriter retVal = XmlWriter.Create(_XmlFragmentData, FragmentWriterSettings);
-				return retVal;
+				return XmlWriter.Create(_XmlFragmentData, FragmentWriterSettings);
 			}
 		}
 		
