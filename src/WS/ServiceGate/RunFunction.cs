@@ -287,7 +287,7 @@ namespace Velmetia.WS.ServiceGate
     /// <summary>
     /// Data (stránka) sdělující serveru jaká data (temp file s CRC) jsou vstupem do běhu funkce.
     /// </summary>
-    internal sealed class DataFromClientParamsCLass
+    internal sealed class DataFromClientParamsClass
     {
         /// <summary>
         /// Class element name
@@ -316,7 +316,7 @@ namespace Velmetia.WS.ServiceGate
         /// Each "serverTempFileInfo" row is taken from its attributes only. When there are no rows,
         /// ServerTempFiles stays null.
         /// </summary>
-        internal DataFromClientParamsCLass(System.Xml.XmlReader reader)
+        internal DataFromClientParamsClass(System.Xml.XmlReader reader)
         {
             XmlReadingSupport.CheckElement(reader, CLASS_ELEMENT_NAME);
             if (XmlReadingSupport.MoveToFirstChildElement(reader))
@@ -351,7 +351,7 @@ namespace Velmetia.WS.ServiceGate
         /// <summary>
         /// Create an empty list on the server side
         /// </summary>
-        internal DataFromClientParamsCLass()
+        internal DataFromClientParamsClass()
         {
         }
         #endregion .ctors

@@ -109,10 +109,10 @@ namespace Velmetia.WS.ServiceGate
 
 		public List<ServerTempFileInfo> DataFromClientParams
 		{
-			get { return _TemporaryFilesAsString.ServerTempFiles; }
-			set { _TemporaryFilesAsString.ServerTempFiles = value; }
+			get { return _DataFromClientParams.ServerTempFiles; }
+			set { _DataFromClientParams.ServerTempFiles = value; }
 		}
-		private DataFromClientParamsCLass _TemporaryFilesAsString = new DataFromClientParamsCLass();
+		private DataFromClientParamsClass _DataFromClientParams = new DataFromClientParamsClass();
 
 
 
@@ -133,7 +133,7 @@ namespace Velmetia.WS.ServiceGate
 			if (OutputFiles != null && OutputFiles.Count > 0) OutputFiles.Write(writer);
 			if (this.UserData != null) this.UserData.Write(writer);
 			if (this.Auditlog != null) this.Auditlog.Write(writer);
-			if (DataFromClientParams != null) _TemporaryFilesAsString.Write(writer);
+			if (DataFromClientParams != null) _DataFromClientParams.Write(writer);
 		}
 
 		internal override void ReadMessageContent(XmlReader reader)
@@ -183,7 +183,7 @@ namespace Velmetia.WS.ServiceGate
 							break;
 
 						case "dataFromClientParams":
-							_TemporaryFilesAsString = new DataFromClientParamsCLass(reader);
+							_DataFromClientParams = new DataFromClientParamsClass(reader);
 							break;
 
 						default:
