@@ -37,8 +37,8 @@ namespace Velmetia.WS.ServiceGate
                             this.SourceRecords = new DataRecordList(reader, "SOURCE");
 							break;
                         case "DESTINATION":
-						    var temp = new DataRecordList(reader, "DESTINATION");
-							this.DestinationRecord = temp[0];					                     	
+						    var destinationRecords = new DataRecordList(reader, "DESTINATION");
+							this.DestinationRecord = destinationRecords[0];					                     	
                             break;
 						case "HTTPCONTEXTINFO":
 						    HttpContextInfo=new HttpContextInfo(reader);
@@ -148,9 +148,9 @@ namespace Velmetia.WS.ServiceGate
                                 break;
 
                             case "DESTINATION":
-                                DataRecordList temp = new DataRecordList(reader, "DESTINATION");
-                                if (temp.Count > 0)
-                                    this.DestinationRecord = temp[0];
+                                DataRecordList destinationRecords = new DataRecordList(reader, "DESTINATION");
+                                if (destinationRecords.Count > 0)
+                                    this.DestinationRecord = destinationRecords[0];
                                 break;
 
                             default:
@@ -255,10 +255,10 @@ namespace Velmetia.WS.ServiceGate
 
         internal ServiceGateMessage(XmlReader reader)
         {
-            this._InicializeFromReader(reader);
+            this._InitializeFromReader(reader);
         }
 
-        private void _InicializeFromReader(XmlReader reader)
+        private void _InitializeFromReader(XmlReader reader)
         {
             CheckRootElementName(reader.Name);
             ReadRootAttributes(reader);
@@ -305,7 +305,7 @@ namespace Velmetia.WS.ServiceGate
         private static ServiceGateMessage _GetFromReader(XmlReader reader, Type messageType)
         {
             ServiceGateMessage sgMessage = (ServiceGateMessage)Activator.CreateInstance(messageType);
-            sgMessage._InicializeFromReader(reader);
+            sgMessage._InitializeFromReader(reader);
             return sgMessage;
         }
 
