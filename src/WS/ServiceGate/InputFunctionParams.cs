@@ -119,16 +119,16 @@ namespace Velmetia.WS.ServiceGate
 					return new Dictionary<string, InputFile>();
 
 				Dictionary<string, InputFile> fileDictionary = new Dictionary<string, InputFile>();
-				IEnumerable<IEnumerable<object>> x = (from r in Rows
+				IEnumerable<IEnumerable<object>> rowFiles = (from r in Rows
 					select r.Items.Select(c => c.Value)
 					.Where(val => val is InputFile)
 					);
 
-				foreach (IEnumerable<object> f in x)
+				foreach (IEnumerable<object> files in rowFiles)
 				{
-					foreach (InputFile fil in f)
+					foreach (InputFile file in files)
 					{
-						fileDictionary.Add(fil.FileId, fil);
+						fileDictionary.Add(file.FileId, file);
 					}
 				}
 
