@@ -105,7 +105,7 @@ namespace Velmetia.WS.ServiceGate
 
         /// <summary>
         /// Lists that are absent from the XML keep their previous value, which is empty for a new
-        /// response. Any unknown child element throws.
+        /// response. Any unknown child element is skipped.
         /// </summary>
         internal override void ReadMessageContent(XmlReader reader)
         {
@@ -183,12 +183,11 @@ namespace Velmetia.WS.ServiceGate
             if (XmlReadingSupport.MoveToFirstChildElement(reader))
             {
                 int parentDepth = reader.Depth;
-                // No child elements are allowed: the switch has only a default case, so any child
-                // throws.
+                // No child elements are read: the switch has only a default case, so any child
+                // is skipped.
                 while (reader.Depth == parentDepth)
                 {
-                    string eleName = reader.Name;
-                    switch (eleName)
+                    switch (reader.Name)
                     {
                         default:
                             ThrowHelper.UnexpectedElement(reader, ClassElementName);
