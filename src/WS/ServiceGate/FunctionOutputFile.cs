@@ -112,8 +112,8 @@ namespace Velmetia.WS.ServiceGate
 			ThrowHelper.CheckArgumentNull(fileName, "fileName");
 			if (FileContent == null)
 			{
-				throw new ServiceGateException(String.Format(
-					"File content cannot be saved because FileContent array is null."));
+				throw new ServiceGateException(
+					"File content cannot be saved because FileContent array is null.");
 			}
 			FileSupport.WriteAllBytes(fileName, FileContent);
 		}

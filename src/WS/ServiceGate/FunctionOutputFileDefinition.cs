@@ -96,8 +96,7 @@ namespace Velmetia.WS.ServiceGate
 				int level = reader.Depth;
 				while (reader.Depth == level)
 				{
-					string element = reader.Name;
-					switch (element)
+					switch (reader.Name)
 					{ 
 						default:
 							ThrowHelper.UnexpectedElement(reader);

@@ -218,7 +218,7 @@ namespace Velmetia.WS.ServiceGate
             writer.WriteAttributeString("id", Action.ActionId.ToString());
             // The inputcomment attribute is left out when the comment is empty, so null and empty
             // read back the same.
-            if (!String.IsNullOrEmpty(Action.InputComment)) writer.WriteAttributeString("inputcomment", Action.InputComment.ToString());
+            if (!String.IsNullOrEmpty(Action.InputComment)) writer.WriteAttributeString("inputcomment", Action.InputComment);
             writer.WriteEndElement();
             // Records is written without a null check, so setting it to null makes this method
             // throw.
