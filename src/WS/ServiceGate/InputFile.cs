@@ -147,11 +147,11 @@ namespace Velmetia.WS.ServiceGate
 		private void _InitFromReader(XmlReader reader)
 		{
 			XmlReadingSupport.CheckElement(reader, CLASS_ELEMENT_NAME);
-			_ReadRecordAttributes(reader);
+			_ReadAttributes(reader);
 			_CheckProperties();
 		}
 
-		private void _ReadRecordAttributes(XmlReader reader)
+		private void _ReadAttributes(XmlReader reader)
 		{
 			if (!reader.HasAttributes) return;
 			while (reader.MoveToNextAttribute())

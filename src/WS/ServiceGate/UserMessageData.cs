@@ -74,12 +74,12 @@ namespace Velmetia.WS.ServiceGate
 		{
 			// Fragment conformance accepts several top-level nodes. Comments, processing
 			// instructions and whitespace are kept as nodes rather than dropped.
-			XmlReaderSettings r = new XmlReaderSettings();
-			r.IgnoreComments = false;
-			r.IgnoreProcessingInstructions = false;
-			r.IgnoreWhitespace = false;
-			r.ConformanceLevel = ConformanceLevel.Fragment;
-			return r;
+			XmlReaderSettings settings = new XmlReaderSettings();
+			settings.IgnoreComments = false;
+			settings.IgnoreProcessingInstructions = false;
+			settings.IgnoreWhitespace = false;
+			settings.ConformanceLevel = ConformanceLevel.Fragment;
+			return settings;
 		}
 
 		#endregion Reader setting
