@@ -58,8 +58,7 @@ namespace Velmetia.WS.ServiceGate
 		/// property value is equal to the specified value; otherwise false.</returns>
 		public bool Contains(string itemName)
 		{
-			int index = this.IndexOf(itemName);
-			return index > -1;
+			return this.IndexOf(itemName) > -1;
 		}
 
 
