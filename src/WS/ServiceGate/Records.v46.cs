@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using TW7GateConvert = Velmetia.WS.ServiceGate.XmlGateConvert;
-using XmlGateConvert = Velmetia.WS.ServiceGate.XmlGateConvert;
 
 namespace Velmetia.WS.ServiceGate
 {
@@ -288,7 +286,7 @@ namespace Velmetia.WS.ServiceGate
             if (UnrelatedAction != UnrelatedLeftRecordsAction.None)
                 writer.WriteAttributeString("unrelatedAction", XmlGateConvert.FromUnrelatedLeftRecordsAction(UnrelatedAction));
             if (RequirementLevel != RelationRequirementLevel.None)
-                writer.WriteAttributeString("requirementLevel", TW7GateConvert.FromRelationRequirementLevel(RequirementLevel));
+                writer.WriteAttributeString("requirementLevel", XmlGateConvert.FromRelationRequirementLevel(RequirementLevel));
 
             // Records must not be null here, although its setter accepts null.
             Records.Write(writer, null);
