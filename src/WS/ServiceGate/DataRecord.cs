@@ -225,40 +225,40 @@ namespace Velmetia.WS.ServiceGate
 
             // The entities are numbered in document order, so that writing keeps their order.
             int depth = reader.Depth;
-            int rec = 1;
+            int ordinalIndex = 1;
             while (reader.Depth == depth)
             {
                 switch (reader.Name)
                 {
                     case AttributeItem.ClassElementName:
                         AttributeItem attributeItem = new AttributeItem(reader);
-                        attributeItem.OrdinalIndex = rec++;
+                        attributeItem.OrdinalIndex = ordinalIndex++;
                         MasterRow.Attributes.Add(attributeItem);
                         break;
                     case RelationItem.ClassElementName:
                         RelationItem relationItem = new RelationItem(reader);
-                        relationItem.OrdinalIndex = rec++;
+                        relationItem.OrdinalIndex = ordinalIndex++;
                         MasterRow.Relations.Add(relationItem);
                         break;
                     case SlaveDataRowList.ClassElementName:
                         SlaveRows = new SlaveDataRowList(reader);
-                        SlaveRows.OrdinalIndex = rec++;
+                        SlaveRows.OrdinalIndex = ordinalIndex++;
                         break;
                     case CategoryItemList.ClassElementName:
                         Categories = new CategoryItemList(reader);
-                        Categories.OrdinalIndex = rec++;
+                        Categories.OrdinalIndex = ordinalIndex++;
                         break;
                     case BatchProcessing.ClassElementName:
                         BatchProcessing = new BatchProcessing(reader);
-                        BatchProcessing.OrdinalIndex = rec++;
+                        BatchProcessing.OrdinalIndex = ordinalIndex++;
                         break;
                     case DefinedChange.ClassElementName:
                         DefinedChange = new DefinedChange(reader);
-                        DefinedChange.OrdinalIndex = rec++;
+                        DefinedChange.OrdinalIndex = ordinalIndex++;
                         break;
                     case DefinedPrinting.ClassElementName:
                         DefinedPrinting = new DefinedPrinting(reader);
-                        DefinedPrinting.OrdinalIndex = rec++;
+                        DefinedPrinting.OrdinalIndex = ordinalIndex++;
                         break;
                     case RecordUserData.ClassElementName:
                         UserData = new RecordUserData(reader);

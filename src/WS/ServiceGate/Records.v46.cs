@@ -808,8 +808,8 @@ namespace Velmetia.WS.ServiceGate
         {
             // defaultValue only takes part in the conversion. A missing attribute still throws
             // here, before SystemConvert sees anything.
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToInt32(obj, defaultValue);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToInt32(value, defaultValue);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -818,8 +818,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public int GetAttributeInt32(string name)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToInt32(obj);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToInt32(value);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -829,8 +829,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public long GetAttributeInt64(string name, long defaultValue)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToInt64(obj, defaultValue);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToInt64(value, defaultValue);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -839,8 +839,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public long GetAttributeInt64(string name)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToInt64(obj);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToInt64(value);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -850,8 +850,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public decimal GetAttributeDecimal(string name, decimal defaultValue)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToDecimal(obj, defaultValue);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToDecimal(value, defaultValue);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -860,8 +860,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public decimal GetAttributeDecimal(string name)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToDecimal(obj);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToDecimal(value);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -870,8 +870,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public DateTime GetAttributeDateTime(string name)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToDateTime(obj);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToDateTime(value);
         }
         /// <summary>
         /// Attribute of current row with given name.
@@ -881,8 +881,8 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>Value of attribute of current row or throw exception</returns>
         public DateTime GetAttributeDateTime(string name, DateTime defaultValue)
         {
-            object obj = Attributes.GetItemOrThrowException(name).Value;
-            return SystemConvert.ToDateTime(obj, defaultValue);
+            object value = Attributes.GetItemOrThrowException(name).Value;
+            return SystemConvert.ToDateTime(value, defaultValue);
         }
     }
 
@@ -1006,25 +1006,25 @@ namespace Velmetia.WS.ServiceGate
 
             // Load Record Entities in their original order
             int depth = reader.Depth;
-			// rec is shared by relations and attributes, so it numbers all child entities in
+			// ordinalIndex is shared by relations and attributes, so it numbers all child entities in
 			// document order. For example, RELATION, ATTRIBUTE, RELATION get 1, 2, 3. Attributes
 			// taken from the element's XML attributes above get no number here.
-			int rec = 1;
+			int ordinalIndex = 1;
             while (reader.Depth == depth)
             {
                 switch (reader.Name)
                 {
                     case "RELATION":
                         RelationItem relationItem = new RelationItem(reader);
-                        relationItem.OrdinalIndex = rec;
-						rec++;
+                        relationItem.OrdinalIndex = ordinalIndex;
+						ordinalIndex++;
                         this.Relations.Add(relationItem);
                         break;
 
                     case "ATTRIBUTE":
                         AttributeItem attributeItem = new AttributeItem(reader);
-                        attributeItem.OrdinalIndex = rec;
-						rec++;
+                        attributeItem.OrdinalIndex = ordinalIndex;
+						ordinalIndex++;
                         this.Attributes.Add(attributeItem);
                         break;
 
