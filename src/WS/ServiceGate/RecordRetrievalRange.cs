@@ -130,33 +130,33 @@ namespace Velmetia.WS.ServiceGate
 			// The copy shares no list with the source. Each non-null list is copied into a new
 			// instance, so adding to the clone's lists leaves the source unchanged. Null stays
 			// null, which keeps "no preselection" apart from an empty relation list.
-			RecordRetrievalRange obj = new RecordRetrievalRange();
-			obj.MasterOnly = this.MasterOnly;
-			obj.ExcludeCategories = this.ExcludeCategories;
-			obj.ExcludeStaticRelations = this.ExcludeStaticRelations;
-			obj.ExcludeDynamicRelations = this.ExcludeDynamicRelations;
-			if (this.IncludedRelations == null) obj.IncludedRelations = null;
+			RecordRetrievalRange clone = new RecordRetrievalRange();
+			clone.MasterOnly = this.MasterOnly;
+			clone.ExcludeCategories = this.ExcludeCategories;
+			clone.ExcludeStaticRelations = this.ExcludeStaticRelations;
+			clone.ExcludeDynamicRelations = this.ExcludeDynamicRelations;
+			if (this.IncludedRelations == null) clone.IncludedRelations = null;
 			else
 			{
-                obj.IncludedRelations = new IncludedRelationList(this.IncludedRelations);
+                clone.IncludedRelations = new IncludedRelationList(this.IncludedRelations);
 			}
 			if (this.ExcludedMasterAttributes == null)
 			{
-                obj.ExcludedMasterAttributes = null;
+                clone.ExcludedMasterAttributes = null;
 			}
 			else
 			{
-				obj.ExcludedMasterAttributes = new ExcludedMasterAttributeList(this.ExcludedMasterAttributes);
+				clone.ExcludedMasterAttributes = new ExcludedMasterAttributeList(this.ExcludedMasterAttributes);
 			}
 			if (this.ExcludedSlaveAttributes == null)
 			{
-                obj.ExcludedSlaveAttributes = null;
+                clone.ExcludedSlaveAttributes = null;
 			}
 			else
 			{
-                obj.ExcludedSlaveAttributes = new ExcludedSlaveAttributeList(this.ExcludedSlaveAttributes);
+                clone.ExcludedSlaveAttributes = new ExcludedSlaveAttributeList(this.ExcludedSlaveAttributes);
 			}
-			return obj;
+			return clone;
 		}
 
 		/// <summary>
@@ -286,10 +286,10 @@ namespace Velmetia.WS.ServiceGate
             string[] items = s.Split(new char[] { ',' });
             foreach (string item in items)
             {
-                int item2 = int.Parse(item.Trim());
+                int relationId = int.Parse(item.Trim());
                 // Zero is the empty-list marker, so "0" alone yields an empty list.
-                if (item2 != IncludedRelationList.EmptyListIdentification)
-                    list.Add(item2);
+                if (relationId != IncludedRelationList.EmptyListIdentification)
+                    list.Add(relationId);
             }
         }
 	}
@@ -406,9 +406,9 @@ namespace Velmetia.WS.ServiceGate
             if (string.IsNullOrEmpty(s)) throw new ArgumentNullException("s");
 
             string[] items = s.Split(new char[] { ',' });
-            foreach (string item0 in items)
+            foreach (string part in items)
             {
-                string item = item0.Trim();
+                string item = part.Trim();
                 if (item != string.Empty)
                 {
                     this.Add(item);
@@ -432,7 +432,7 @@ namespace Velmetia.WS.ServiceGate
         /// <summary>
         /// Creates a new list from the entries in the <paramref name="list"/>.
         /// </summary>
-        public ExcludedAttributeList(ExcludedAttributeList list) : base((IEnumerable<string>)list) { }
+        public ExcludedAttributeList(ExcludedAttributeList list) : base(list) { }
 
         /// <summary>
         /// Writes the List into XML, without the element surrounding:
