@@ -170,9 +170,9 @@ namespace Velmetia.WS.ServiceGate
 		internal override void ReadMessageContent(XmlReader reader)
 		{
 			// The current HttpContextInfo is kept when the message carries none.
-			RecordMessagesHelper.ReadRequestContent(reader, this.Filters, this.Records, out HttpContextInfo hci);
-			if (hci != null)
-				this.HttpContextInfo = hci;
+			RecordMessagesHelper.ReadRequestContent(reader, this.Filters, this.Records, out HttpContextInfo httpContextInfo);
+			if (httpContextInfo != null)
+				this.HttpContextInfo = httpContextInfo;
 		}
 
 		public RetrieveRequest()
@@ -893,9 +893,9 @@ namespace Velmetia.WS.ServiceGate
 
 		internal override void ReadMessageContent(XmlReader reader)
 		{
-			RecordMessagesHelper.ReadRequestContent(reader, this.Filters, this.Records, out HttpContextInfo hci);
-			if (hci != null)
-				this.HttpContextInfo = hci;
+			RecordMessagesHelper.ReadRequestContent(reader, this.Filters, this.Records, out HttpContextInfo httpContextInfo);
+			if (httpContextInfo != null)
+				this.HttpContextInfo = httpContextInfo;
 		}
 
 		internal override void ReadRootAttributes(XmlReader reader)

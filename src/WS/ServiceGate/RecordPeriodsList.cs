@@ -38,8 +38,8 @@ namespace Velmetia.WS.ServiceGate
         {
             if (!string.IsNullOrEmpty(classElementName)) writer.WriteStartElement(classElementName);
 
-            foreach (var record in this)
-                record.Write(writer);
+            foreach (var period in this)
+                period.Write(writer);
 
             if (!string.IsNullOrEmpty(classElementName)) writer.WriteEndElement();
         }
