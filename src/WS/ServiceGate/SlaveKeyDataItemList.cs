@@ -31,15 +31,15 @@ namespace Velmetia.WS.ServiceGate
 			// Splitting on commas means an item name can never itself contain a comma; "a, ,b"
 			// yields the two items "a" and "b".
 			string[] parts = s.Split(',');
-			string val;
+			string name;
 
 			foreach (string part in parts)
 			{
-				val = part.Trim();
+				name = part.Trim();
 				// Blank and whitespace-only parts are dropped, so an empty input string gives an
 				// empty list.
-				if (!string.IsNullOrEmpty(val))
-					Add(val);
+				if (!string.IsNullOrEmpty(name))
+					Add(name);
 			}
 		}
 
