@@ -198,7 +198,7 @@ namespace Velmetia.WS.ServiceGate
             // "Accounting=0x…,Custom|HumanResources=2024-01-31".
             if (httpContext.Request != null &&
                 this is IRecordPeriodListAccessor period &&
-                httpContext.Request.Headers.TryGetValue("ALTEVO-WebAPI-Period", out var values))
+                httpContext.Request.Headers.TryGetValue(RecordPeriodsList.RequestHeaderName, out var values))
             {
                 List<string> ids = new List<string>();
                 foreach (string id in values.Where(h => !string.IsNullOrWhiteSpace(h)))
@@ -233,7 +233,7 @@ namespace Velmetia.WS.ServiceGate
                     // two pieces and throws; parts past the second are ignored.
                     if (idPieces.Length < 2)
                     {
-                        throw new ServiceGateException($"Request header '{"ALTEVO-WebAPI-Period"}' contains a bad value. Format of value is '{"[PeriodKind]=[PeriodValue]"}'. Current value is: {id}.");
+                        throw new ServiceGateException($"Request header '{RecordPeriodsList.RequestHeaderName}' contains a bad value. Format of value is '[PeriodKind]=[PeriodValue]'. Current value is: {id}.");
                     }
 
                     string periodKindString = idPieces[0];
@@ -245,7 +245,7 @@ namespace Velmetia.WS.ServiceGate
                         // The error lists every PeriodKind name so the caller sees the accepted
                         // values.
                         var periodKindStrings = string.Join(",", Enum.GetValues(typeof(PeriodKind)).OfType<PeriodKind>().Select(v => v.ToString()));
-                        throw new ServiceGateException($"Request header '{"ALTEVO-WebAPI-Period"}' contains a bad value. Period kind must be one of values: '{periodKindStrings}'. Current value is: {id}.");
+                        throw new ServiceGateException($"Request header '{RecordPeriodsList.RequestHeaderName}' contains a bad value. Period kind must be one of values: '{periodKindStrings}'. Current value is: {id}.");
                     }
 
                     string periodValue = idPieces[1];
@@ -257,13 +257,13 @@ namespace Velmetia.WS.ServiceGate
                                 // Only a lowercase "0x" prefix is removed; the remainder must be
                                 // exactly 64 characters, though the characters themselves are not
                                 // checked to be hex.
-                                if (periodValue.StartsWith("0x"))
-                                    periodValue = periodValue.Substring("0x".Length);
+                                if (periodValue.StartsWith(RecordPeriodsList.HexStringPrefix))
+                                    periodValue = periodValue.Substring(RecordPeriodsList.HexStringPrefix.Length);
 
-                                if (periodValue.Length != 64)
+                                if (periodValue.Length != RecordPeriodsList.PeriodHexStringLength)
                                 {
                                     throw new ServiceGateException(
-                                        $"Request header '{"ALTEVO-WebAPI-Period"}' contains a bad value for '{periodKind.ToString()}' period. It must be a hex string of {64} chars (excluding '{"0x"}' prefix.). Current value is: '{id}'.");
+                                        $"Request header '{RecordPeriodsList.RequestHeaderName}' contains a bad value for '{periodKind}' period. It must be a hex string of {RecordPeriodsList.PeriodHexStringLength} chars (excluding '{RecordPeriodsList.HexStringPrefix}' prefix.). Current value is: '{id}'.");
                                 }
                             }
                             break;
@@ -284,14 +284,13 @@ namespace Velmetia.WS.ServiceGate
                                                         ))
                                 {
                                     throw new ServiceGateException(
-                                        $"Request header '{"ALTEVO-WebAPI-Period"}' contains a bad value for '{periodKind.ToString()}' period. It must be convertible to DateTime. Current value is: '{id}'.");
+                                        $"Request header '{RecordPeriodsList.RequestHeaderName}' contains a bad value for '{periodKind}' period. It must be convertible to DateTime. Current value is: '{id}'.");
                                 }
                                 // Time of day is dropped and the date stored in invariant culture,
                                 // so equal dates from different input formats produce the same
                                 // string.
                                 periodValue = Convert.ToString(dt.Date, System.Globalization.CultureInfo.InvariantCulture);
                             }
-                            else { }
                             break;
                     }
 
