@@ -69,8 +69,7 @@ namespace Velmetia.WS.ServiceGate
 					switch (reader.Name)
 					{
 						case "DETAIL":
-							EventHandler<NonTextElementReadEventArgs> nonRecordEelement1 = _MyMethod;
-							ReadDetailElement(reader, nonRecordEelement1);
+							ReadDetailElement(reader, _IgnoreNonTextElement);
 							break;
 						default:
 							{
@@ -99,7 +98,7 @@ namespace Velmetia.WS.ServiceGate
 			}
 		}
 
-		private void _MyMethod(object sender, NonTextElementReadEventArgs e)
+		private void _IgnoreNonTextElement(object sender, NonTextElementReadEventArgs e)
 		{ }
 
 		#endregion Reading data support methods
