@@ -45,8 +45,7 @@ namespace Velmetia.WS.ServiceGate
                 var binaryFormatter = new BinaryFormatter();
                 stream.Write(arrBytes, 0, arrBytes.Length);
                 stream.Seek(0, SeekOrigin.Begin);
-                var obj = (T)binaryFormatter.Deserialize(stream);
-                return obj;
+                return (T)binaryFormatter.Deserialize(stream);
             }
         }
 
@@ -112,8 +111,7 @@ namespace Velmetia.WS.ServiceGate
                     var dcjs = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(T), knownTypes);
 
                     // deserialize:
-                    var deserializeToIT = dcjs.ReadObject(ms);
-                    return (T)deserializeToIT;
+                    return (T)dcjs.ReadObject(ms);
                 }
             }
             catch (Exception)
@@ -143,8 +141,7 @@ namespace Velmetia.WS.ServiceGate
                     });
                 ser.WriteObject(memoryStream, toSerialize);
                 memoryStream.Position = 0;
-                var serialized = reader.ReadToEnd();
-                return serialized;
+                return reader.ReadToEnd();
             }
         }
     }

@@ -43,8 +43,7 @@ namespace Velmetia.WS.ServiceGate
 		{
 			// The exception is returned, not thrown, and the caller must throw it.
 			string message = string.Format("Conversion from {0} to {1} failed.", fromType.FullName, toType.FullName);
-			ArgumentException e = new ArgumentException(message, innerException);
-			return e;
+			return new ArgumentException(message, innerException);
 		}
 
 		#endregion
