@@ -69,8 +69,8 @@ namespace Velmetia.WS.ServiceGate
 
             // Missing, blank or unknown kinds fall back to Other instead of failing, so a newer
             // writer with extra enum members can still be read.
-            var cppk = XmlGateConvert.ToString(reader.GetAttribute("ClientPlatformKind"));
-            this.ClientPlatformKind = string.IsNullOrWhiteSpace(cppk) || !Enum.TryParse<CallerPlatformKind>(cppk, out var cppkOut) ? CallerPlatformKind.Other : cppkOut;
+            var platformKindText = XmlGateConvert.ToString(reader.GetAttribute("ClientPlatformKind"));
+            this.ClientPlatformKind = string.IsNullOrWhiteSpace(platformKindText) || !Enum.TryParse<CallerPlatformKind>(platformKindText, out var platformKind) ? CallerPlatformKind.Other : platformKind;
             // The "0.0.0" default applies only when the attribute is absent; an empty attribute is
             // passed on as written.
             this.ClientPlatformVersion = XmlGateConvert.ToString(reader.GetAttribute("ClientPlatformVersion") ?? "0.0.0");

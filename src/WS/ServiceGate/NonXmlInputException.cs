@@ -9,7 +9,7 @@ namespace Velmetia.WS.ServiceGate
     public class NonXmlInputException : ServiceGateException
     {
         #region Class members
-        internal const int MaxInputLenghtInMessage = 1000;
+        internal const int MaxInputLengthInMessage = 1000;
         #endregion Class members
 
         internal NonXmlInputException(FileStream sourceFileStream, string sourceString, Exception innerException)
@@ -47,20 +47,18 @@ namespace Velmetia.WS.ServiceGate
                 inputText = "<Empty input data>";
             }
 
-            string message = string.Format("Error while parsing input XML data. Inner exception message: «{1}». Source Input Data: {0}", 
+            return string.Format("Error while parsing input XML data. Inner exception message: «{1}». Source Input Data: {0}", 
                 _GetInputDataString(inputText), innerException.Message);
-
-            return message;
         }
 
         private static string _GetInputDataString(string sourceString)
         {
             string inputDataString;
-            if (sourceString.Length > MaxInputLenghtInMessage)
+            if (sourceString.Length > MaxInputLengthInMessage)
             {
                 // Cuts to 997 characters and adds "...", so the text in the message is never
                 // longer than 1000 characters.
-                inputDataString = sourceString.Substring(0, MaxInputLenghtInMessage - 3) + "...";
+                inputDataString = sourceString.Substring(0, MaxInputLengthInMessage - 3) + "...";
             }
             else
             {

@@ -504,23 +504,23 @@ namespace Velmetia.WS.ServiceGate
         /// <returns>result</returns>
         internal string BuildString()
         {
-            XmlWriterSettings w = _CreateWriterSettingsForStringOutput();
+            XmlWriterSettings writerSettings = _CreateWriterSettingsForStringOutput();
 
             switch (ResultType)
             {
                 case TransformResultType.Xml:
                     using (MemoryStream s = new MemoryStream())
                     {
-                        _WriteXmlResultToStream(s, w);
+                        _WriteXmlResultToStream(s, writerSettings);
                         // The XML is rewritten with the settings so the encoding matches
-                        // w.Encoding when decoded back to text.
-                        return ServiceGateMessage.ReadStringFromStream(s, w.Encoding);
+                        // writerSettings.Encoding when decoded back to text.
+                        return ServiceGateMessage.ReadStringFromStream(s, writerSettings.Encoding);
                     }
                 case TransformResultType.Html:
                 case TransformResultType.Text:
                     // Html and Text bytes are decoded directly from ResultStream at its current
                     // position, using the settings' encoding.
-                    return ServiceGateMessage.ReadStringFromStream(ResultStream, w.Encoding);
+                    return ServiceGateMessage.ReadStringFromStream(ResultStream, writerSettings.Encoding);
                 case TransformResultType.Binary:
                     byte[] buf = ResultStream.ToArray();
                     // Binary data cannot be a string, so it is returned as Base64.
@@ -561,13 +561,13 @@ namespace Velmetia.WS.ServiceGate
         {
             if (ResultStream.Position > 0)
                 ResultStream.Seek(0, SeekOrigin.Begin);
-            XmlReaderSettings rS = new XmlReaderSettings();
+            XmlReaderSettings readerSettings = new XmlReaderSettings();
             // Whitespace is kept for indented file output and dropped for compact string output.
-            rS.IgnoreWhitespace = !writerSettings.Indent;
+            readerSettings.IgnoreWhitespace = !writerSettings.Indent;
             // The parser context supplies the expected encoding for decoding the stored bytes.
-            XmlParserContext rC = new XmlParserContext(null, null, null, XmlSpace.Default, writerSettings.Encoding);
+            XmlParserContext parserContext = new XmlParserContext(null, null, null, XmlSpace.Default, writerSettings.Encoding);
 
-            XmlReader resultReader = XmlReader.Create(ResultStream, rS, rC);
+            XmlReader resultReader = XmlReader.Create(ResultStream, readerSettings, parserContext);
 
             using (XmlWriter writer = XmlWriter.Create(stream, writerSettings))
             {

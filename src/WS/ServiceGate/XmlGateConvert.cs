@@ -43,9 +43,9 @@ namespace Velmetia.WS.ServiceGate
 		internal static Boolean ToTriggerEventsBoolean(String s)
 		{
 			if (String.IsNullOrEmpty(s)) return false;
-			String ss = s.ToUpper();
-			if (ss == "YES") return true;
-			else if (ss == "NO") return false;
+			String upperValue = s.ToUpper();
+			if (upperValue == "YES") return true;
+			else if (upperValue == "NO") return false;
 			else return ToBoolean(s, false);
 		}
 
@@ -177,8 +177,7 @@ namespace Velmetia.WS.ServiceGate
 			}
 			else if (value is Byte[])
 			{
-				Byte[] x = (Byte[])value;
-				result = Convert.ToBase64String(x);
+				result = Convert.ToBase64String((Byte[])value);
 			}
 			else throw new NotImplementedException(String.Format( "Value of unsupported type «{0}» ({1}).", value.GetType().ToString(), value.ToString()));
 			return result;
