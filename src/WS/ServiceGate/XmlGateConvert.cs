@@ -512,7 +512,7 @@ namespace Velmetia.WS.ServiceGate
         }
 
         /// <summary>Convert string to <see cref="PeriodKind"/>.</summary>
-        internal static PeriodKind ToPeriogKind(String s, PeriodKind defval)
+        internal static PeriodKind ToPeriodKind(String s, PeriodKind defval)
         {
             if (String.IsNullOrEmpty(s)) return defval;
             else return (PeriodKind)Enum.Parse(typeof(PeriodKind), s, true);

@@ -86,7 +86,7 @@ namespace Velmetia.WS.ServiceGate
 		/// An empty root such as &lt;a/&gt; produces no EndElement node, so for it this reads to
 		/// the end of input and throws.
 		/// </summary>
-		internal static void MoveToRooEndElement(XmlReader reader)
+		internal static void MoveToRootEndElement(XmlReader reader)
 		{
 			if (reader.NodeType == XmlNodeType.EndElement && reader.Depth == 0) 
 				return;
