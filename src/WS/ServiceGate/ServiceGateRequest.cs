@@ -197,7 +197,7 @@ namespace Velmetia.WS.ServiceGate
             // repeat and each value may be a comma list, e.g.
             // "Accounting=0x…,Custom|HumanResources=2024-01-31".
             if (httpContext.Request != null &&
-                this is IRecordPeriodListAccessor period &&
+                this is IRecordPeriodListAccessor periodListAccessor &&
                 httpContext.Request.Headers.TryGetValue(RecordPeriodsList.RequestHeaderName, out var values))
             {
                 List<string> ids = new List<string>();
@@ -294,7 +294,7 @@ namespace Velmetia.WS.ServiceGate
                             break;
                     }
 
-                    period.RecordPeriodsList.Add(new RecordPeriodInfo()
+                    periodListAccessor.RecordPeriodsList.Add(new RecordPeriodInfo()
                     {
                         Kind = periodKindString,
                         RecordPeriod = periodValue
