@@ -50,7 +50,7 @@ namespace Velmetia.Clients.ServiceGate
             // The exception is written to the trace when it is created, before the caller throws
             // it.
             var ex = new ConnectorException(connectorErrorType, p);
-            ts.WriteCoughtException(ex);
+            ts.WriteCaughtException(ex);
             return ex;
         }
     }

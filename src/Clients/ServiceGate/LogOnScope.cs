@@ -67,7 +67,7 @@ namespace Velmetia.Clients.ServiceGate
                 }
                 catch (Exception exc)
                 {
-                    ts.WriteCoughtException(exc);
+                    ts.WriteCaughtException(exc);
                 }
             }
         }

@@ -68,18 +68,18 @@ namespace Velmetia.Clients.ServiceGate
             _Trace.WriteExceptionToBeThrown(this, e, format, args);
         }
 
-        internal void WriteCoughtException(Exception e)
+        internal void WriteCaughtException(Exception e)
         {
             if ( !_Enabled ) return;
 
-            this.WriteCoughtException(e, null);
+            this.WriteCaughtException(e, null);
         }
 
-        internal void WriteCoughtException(Exception e, string format, params object[] args)
+        internal void WriteCaughtException(Exception e, string format, params object[] args)
         {
             if ( !_Enabled ) return;
 
-            _Trace.WriteCoughtException(this, e, format, args);
+            _Trace.WriteCaughtException(this, e, format, args);
         }
 
         internal void WriteInfo(string format, params object[] args)
@@ -106,7 +106,7 @@ namespace Velmetia.Clients.ServiceGate
             }
 
             _Trace.WriteEnd(this, null);
-            _Trace.DecreseDepth(ThreadId, Depth);
+            _Trace.DecreaseDepth(ThreadId, Depth);
         }
 
         #endregion IDisposable Members
@@ -133,7 +133,7 @@ namespace Velmetia.Clients.ServiceGate
             }
         }
 
-        internal void WriteCoughtException(TraceScope ts, Exception e, string format, params object[] args)
+        internal void WriteCaughtException(TraceScope ts, Exception e, string format, params object[] args)
         {
             if ( !Enabled )
             {
@@ -245,21 +245,20 @@ namespace Velmetia.Clients.ServiceGate
             {
                 return TraceScope.Empty;
             }
-            int thId = Thread.CurrentThread.ManagedThreadId;
+            int threadId = Thread.CurrentThread.ManagedThreadId;
             int depth;
-            if ( this.CurrentDepth.TryGetValue(thId, out depth) )
+            if ( this.CurrentDepth.TryGetValue(threadId, out depth) )
             {
                 depth++;
-                CurrentDepth[thId] = depth;
+                CurrentDepth[threadId] = depth;
             }
             else
             {
                 depth = 0;
-                CurrentDepth[thId] = depth;
+                CurrentDepth[threadId] = depth;
             }
 
-            TraceScope result = new TraceScope(this, thId, depth, methodName, format, args);
-            return result;
+            return new TraceScope(this, threadId, depth, methodName, format, args);
         }
 
         /// <summary>
@@ -267,7 +266,7 @@ namespace Velmetia.Clients.ServiceGate
         /// depth 0 removes the entry, so the next scope on that thread starts at 0. Throws when the
         /// thread has no open scope.
         /// </summary>
-        internal void DecreseDepth(int threadId, int scopeDepth)
+        internal void DecreaseDepth(int threadId, int scopeDepth)
         {
             int depth;
             if ( this.CurrentDepth.TryGetValue(threadId, out depth) )

@@ -249,7 +249,7 @@ namespace Velmetia.Clients.ServiceGate
 				}
 				catch (Exception ex)
 				{
-					ts.WriteCoughtException(ex);
+					ts.WriteCaughtException(ex);
 					// nevypada≈° z metody!
 				}
 				finally
@@ -333,7 +333,7 @@ namespace Velmetia.Clients.ServiceGate
 				}
 				catch (Exception ex)
 				{
-					ts.WriteCoughtException(ex);
+					ts.WriteCaughtException(ex);
 				}
 				return retval;
 			}
@@ -420,7 +420,7 @@ namespace Velmetia.Clients.ServiceGate
                 using (TraceScope ts = Trace.CreateScope("_ProcessXmlCompleted"))
                 {
                     error = ex;
-                    ts.WriteCoughtException(error);
+                    ts.WriteCaughtException(error);
 
                     // Exactly one retry is made, after a fresh log-on, and never once cancellation
                     // has been requested. Errors from the retried call are not retried again.
@@ -534,7 +534,7 @@ namespace Velmetia.Clients.ServiceGate
 				catch (Exception ex)
 				{
 					bool tryOnceMore = this._ShouldTryProcessRequestOnceMore(ex);
-					ts.WriteCoughtException(ex, "tryOnceMore={0}", tryOnceMore);
+					ts.WriteCaughtException(ex, "tryOnceMore={0}", tryOnceMore);
 
 					if (tryOnceMore)
 					{
@@ -739,7 +739,7 @@ namespace Velmetia.Clients.ServiceGate
 				}
 				catch (Exception ex)
 				{
-					ts.WriteCoughtException(ex);
+					ts.WriteCaughtException(ex);
 				}
 				return retval;
 			}
@@ -914,7 +914,7 @@ namespace Velmetia.Clients.ServiceGate
 				}
 				catch (Exception ex)
 				{
-					ts.WriteCoughtException(ex);
+					ts.WriteCaughtException(ex);
 					this._CrashedConnectionCount_Exception++;
 					if (this._KeepAliveCounter > 1)
 						(this._TryLogOffAndOnAsync(checkConnectorIsLoggedOn: true)).Wait();
