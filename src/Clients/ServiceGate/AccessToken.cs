@@ -42,7 +42,7 @@ namespace Velmetia.Clients.ServiceGate
         public object Clone()
         {
             // A shallow copy is enough because both fields are immutable.
-            return (AccessToken)MemberwiseClone();
+            return MemberwiseClone();
         }
         #endregion
 

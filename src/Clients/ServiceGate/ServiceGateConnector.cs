@@ -51,8 +51,7 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         public static ServiceGateConnector Create(System.Uri serverUrl, ServiceGateConnectorSettings settings)
         {
-            var connector = new WsServiceGateConnector(serverUrl, settings); 
-            return connector;
+            return new WsServiceGateConnector(serverUrl, settings);
         }
 
         public static ServiceGateConnector Create(string serverUrl, ServiceGateConnectorSettings settings)
