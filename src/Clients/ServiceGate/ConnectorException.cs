@@ -43,13 +43,13 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         /// <param name="ts"></param>
         /// <param name="connectorErrorType"></param>
-        /// <param name="p"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        internal static ConnectorException CreateException(TraceScope ts, ConnectorErrorType connectorErrorType, string p)
+        internal static ConnectorException CreateException(TraceScope ts, ConnectorErrorType connectorErrorType, string message)
         {
             // The exception is written to the trace when it is created, before the caller throws
             // it.
-            var ex = new ConnectorException(connectorErrorType, p);
+            var ex = new ConnectorException(connectorErrorType, message);
             ts.WriteCaughtException(ex);
             return ex;
         }

@@ -107,11 +107,11 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         public string[] GetNames()
         {
-            string[] array = new string[this.Count];
+            string[] names = new string[this.Count];
             // Profile names that are null are copied as null.
-            for (var n = 0; n < this.Count; n++) array[n] = this[n].ProfileName;
+            for (var n = 0; n < this.Count; n++) names[n] = this[n].ProfileName;
 
-            return array;
+            return names;
         }
 
         /// <summary>

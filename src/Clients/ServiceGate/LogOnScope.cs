@@ -23,9 +23,9 @@ namespace Velmetia.Clients.ServiceGate
             this._Connector = connector;
             // Only ServiceGateConnector exposes Trace, so other connectors log on without a trace
             // scope.
-            if (this._Connector is ServiceGateConnector tgc)
+            if (this._Connector is ServiceGateConnector serviceGateConnector)
             {
-                using (tgc.Trace.CreateScope("LogOnScope.Constructor"))
+                using (serviceGateConnector.Trace.CreateScope("LogOnScope.Constructor"))
                 {
                     this._Connector.LogOn(logOnInfo);
                 }
@@ -42,9 +42,9 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         public void Dispose()
         {
-            if (this._Connector is ServiceGateConnector tgc)
+            if (this._Connector is ServiceGateConnector serviceGateConnector)
             {
-                using (var ts = tgc.Trace.CreateScope("LogOnScope.Dispose"))
+                using (var ts = serviceGateConnector.Trace.CreateScope("LogOnScope.Dispose"))
                 {
                     this._Dispose(ts);
                 }

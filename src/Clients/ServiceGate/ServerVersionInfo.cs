@@ -25,15 +25,15 @@ namespace Velmetia.Clients.ServiceGate
                 string part = parts[i];
                 // Empty parts count as zero, so "43." reads as 43.0.
                 if (string.IsNullOrWhiteSpace(part)) part = "0";
-                int num;
-                if (SystemSupport.TryParseInt32(part, out num))
+                int number;
+                if (SystemSupport.TryParseInt32(part, out number))
                 {
                     if (i == 0)
-                        this.Version = num;
+                        this.Version = number;
                     else if (i == 1)
-                        this.Patch = num;
+                        this.Patch = number;
                     else if (i == 2)
-                        this.HotPatch = num;
+                        this.HotPatch = number;
                 }
                 else
                 {
