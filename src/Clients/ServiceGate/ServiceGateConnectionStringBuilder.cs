@@ -189,8 +189,7 @@ namespace Velmetia.Clients.ServiceGate
             #endregion Validate arguments
 
             Keyword index;
-            bool result = _Keywords.TryGetValue(keyword, out index) && base.ShouldSerialize(_ValidKeywords[(int)index]);
-            return result;
+            return _Keywords.TryGetValue(keyword, out index) && base.ShouldSerialize(_ValidKeywords[(int)index]);
         }
 
         /// <summary>
@@ -212,16 +211,16 @@ namespace Velmetia.Clients.ServiceGate
             var s = value as string;
             if ( s == null )
             {
-                bool tmp;
+                bool result;
                 try
                 {
-                    tmp = ((IConvertible)value).ToBoolean(CultureInfo.InvariantCulture);
+                    result = ((IConvertible)value).ToBoolean(CultureInfo.InvariantCulture);
                 }
                 catch ( InvalidCastException e )
                 {
                     throw ThrowHelper.ConvertFailed(value.GetType(), typeof(bool), e);
                 }
-                return tmp;
+                return result;
             }
             else if ( StringComparer.OrdinalIgnoreCase.Equals(s, bool.TrueString) ||
                         StringComparer.OrdinalIgnoreCase.Equals(s, "yes") )
@@ -275,16 +274,16 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         private static int _ConvertToInt32(object value)
         {
-            int tmp;
+            int result;
             try
             {
-                tmp = ((IConvertible)value).ToInt32(CultureInfo.InvariantCulture);
+                result = ((IConvertible)value).ToInt32(CultureInfo.InvariantCulture);
             }
             catch ( InvalidCastException e )
             {
                 throw ThrowHelper.ConvertFailed(value.GetType(), typeof(int), e);
             }
-            return tmp;
+            return result;
         }
 
 
