@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Velmetia.Clients.ServiceGate.Services;
 
-using Nt = Velmetia.WS.ServiceGate;
 using System.Threading.Tasks;
 using System.Net;
 

@@ -138,11 +138,11 @@ namespace Velmetia.Clients.ServiceGate.Services
             if (this._client is HttpClient client) return client;
             lock (this._clientFactoryLck)
             {
-                if (this._client is HttpClient clientx) return clientx;
-                var (h, c) = this._CreateClient();
-                this._handler = h;
-                this._client = c;
-                return c;
+                if (this._client is HttpClient existingClient) return existingClient;
+                var (handler, newClient) = this._CreateClient();
+                this._handler = handler;
+                this._client = newClient;
+                return newClient;
             }
         }
         private (HttpClientHandler handler, HttpClient client) _CreateClient()
@@ -223,7 +223,7 @@ namespace Velmetia.Clients.ServiceGate.Services
             if (("LogOn".Equals(actionName, StringComparison.OrdinalIgnoreCase) || "LogOnTOTP".Equals(actionName, StringComparison.OrdinalIgnoreCase)) && !string.IsNullOrWhiteSpace(authorization))
             {
                 // This for 'LogOn' and 'LogOnTOTP' can be done asynchronously, only for one call:
-                var httpClient = this._CreateClient();
+                var oneOffClient = this._CreateClient();
                 try
                 {
                     // The token must split into exactly two parts on spaces: "Bearer abc" gives
@@ -233,19 +233,19 @@ namespace Velmetia.Clients.ServiceGate.Services
                     if (auth.Length != 2)
                         throw new ArgumentException("Bad format of authorization token. Expected format: '<token_type> <token_value>', e.g.: 'Bearer 4d454df54fv4dfv...'", nameof(authorization));
 
-                    httpClient.client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(auth[0], auth[1]);
+                    oneOffClient.client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(auth[0], auth[1]);
                     if (this._ConfigureAwait.HasValue)
-                        responseMessage = await httpClient.client.PostAsync(string.Empty, requestContent, cancellationToken).ConfigureAwait(this._ConfigureAwait.Value);
+                        responseMessage = await oneOffClient.client.PostAsync(string.Empty, requestContent, cancellationToken).ConfigureAwait(this._ConfigureAwait.Value);
                     else
-                        responseMessage = await httpClient.client.PostAsync(string.Empty, requestContent, cancellationToken);
-                    httpClient.client.DefaultRequestHeaders.Authorization = null;
+                        responseMessage = await oneOffClient.client.PostAsync(string.Empty, requestContent, cancellationToken);
+                    oneOffClient.client.DefaultRequestHeaders.Authorization = null;
                 }
                 finally
                 {
                     // The one-off client and handler are disposed on every path, including the
                     // format error above.
-                    httpClient.client?.Dispose();
-                    httpClient.handler?.Dispose();
+                    oneOffClient.client?.Dispose();
+                    oneOffClient.handler?.Dispose();
                 }
             }
             else

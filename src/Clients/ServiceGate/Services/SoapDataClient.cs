@@ -35,8 +35,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "GetInfo", null, body, null, cancellationToken);
             // Throws NullReferenceException when the response lacks GetInfoResponse or
             // GetInfoResult; an empty result element returns "".
-            string result = envelope.Body.Element(this.targetNamespace + "GetInfoResponse").Element(this.targetNamespace + "GetInfoResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "GetInfoResponse").Element(this.targetNamespace + "GetInfoResult").Value;
         }
 
     }

@@ -35,8 +35,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "KeepAlive", null, body, null, cancellationToken);
             // The result is read from ActionResponse/ActionResult. A missing element throws
             // NullReferenceException; an empty one returns "".
-            string result = envelope.Body.Element(this.targetNamespace + "KeepAliveResponse").Element(this.targetNamespace + "KeepAliveResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "KeepAliveResponse").Element(this.targetNamespace + "KeepAliveResult").Value;
         }
         /// <summary>
         /// Provede odhlášení session, která nemusí běžet. Používá se také pro smazání nepoužívaných session apod.
@@ -55,8 +54,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOff", null, body, null, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
             else
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOff", null, body, null, cancellationToken);
-            string result = envelope.Body.Element(this.targetNamespace + "LogOffResponse").Element(this.targetNamespace + "LogOffResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "LogOffResponse").Element(this.targetNamespace + "LogOffResult").Value;
         }
         /// <summary>
         /// Provede přihlášení uživatele zadaného <paramref name="profile" />, <paramref name="username" /> a <paramref name="password" />.
@@ -84,8 +82,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOn", null, body, authorization, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
             else
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOn", null, body, authorization, cancellationToken);
-            string result = envelope.Body.Element(this.targetNamespace + "LogOnResponse").Element(this.targetNamespace + "LogOnResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "LogOnResponse").Element(this.targetNamespace + "LogOnResult").Value;
         }
 
         /// <summary>
@@ -105,8 +102,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "ProcessXml", null, body, null, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
             else
                 envelope = await this.InvokeAsync(this.targetNamespace, "ProcessXml", null, body, null, cancellationToken);
-            string result = envelope.Body.Element(this.targetNamespace + "ProcessXmlResponse").Element(this.targetNamespace + "ProcessXmlResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "ProcessXmlResponse").Element(this.targetNamespace + "ProcessXmlResult").Value;
         }
 
         /// <summary>
@@ -137,8 +133,7 @@ namespace Velmetia.Clients.ServiceGate.Services
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, authorization, cancellationToken).ConfigureAwait(this.ConfigureAwait.Value);
             else
                 envelope = await this.InvokeAsync(this.targetNamespace, "LogOnTOTP", null, body, authorization, cancellationToken);
-            string result = envelope.Body.Element(this.targetNamespace + "LogOnTOTPResponse").Element(this.targetNamespace + "LogOnTOTPResult").Value;
-            return result;
+            return envelope.Body.Element(this.targetNamespace + "LogOnTOTPResponse").Element(this.targetNamespace + "LogOnTOTPResult").Value;
         }
 
     }
