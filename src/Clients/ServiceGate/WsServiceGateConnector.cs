@@ -93,8 +93,8 @@ namespace Velmetia.Clients.ServiceGate
 			{
 				if (obj == null || !(obj is InternalUserState))
 					return false;
-				InternalUserState tmp = (InternalUserState)obj;
-				return tmp.Id == this.Id;
+				InternalUserState other = (InternalUserState)obj;
+				return other.Id == this.Id;
 			}
 			public static bool operator ==(InternalUserState state1, InternalUserState state2)
 			{
@@ -266,7 +266,7 @@ namespace Velmetia.Clients.ServiceGate
 			using (TraceScope ts = Trace.CreateScope("_CallLogOff"))
 			{
 				// ID2015 if suspensive session then log off suspended!!
-                if (this._IsSuspensiveSessionSespended())
+                if (this._IsSuspensiveSessionSuspended())
 				{
                     ts.WriteInfo("Suspensive Session Already Sespended.");
 					return "1";
@@ -435,11 +435,11 @@ namespace Velmetia.Clients.ServiceGate
                             else
                                 loggedOn = await this._TryLogOffAndOnAsync(cancellationToken, false);
                         }
-                        catch (Exception ex2)
+                        catch (Exception logOnException)
                         {
                             // A failed re-log-on is reported with the original error text, and the
                             // log-on failure is kept as the inner exception.
-                            throw new InvalidOperationException(ThrowHelper.BuildExceptionString(ex, false), ex2);
+                            throw new InvalidOperationException(ThrowHelper.BuildExceptionString(ex, false), logOnException);
                         }
                         // A re-log-on that fails gives the original error, as ProcessXml does, and
                         // no retry with the old token.
@@ -566,7 +566,7 @@ namespace Velmetia.Clients.ServiceGate
         {
             // Does nothing unless the durability is suspensive and the token equals the suspended
             // marker.
-            if (!this._IsSuspensiveSessionSespended())
+            if (!this._IsSuspensiveSessionSuspended())
 				return;
 
             if (this._Settings.ConfigureAwait.HasValue)
@@ -750,7 +750,7 @@ namespace Velmetia.Clients.ServiceGate
 		/// See also <see cref="WsServiceGateConnector.SessionDurability"/> and
 		/// <see cref="WsServiceGateConnector.SuspensiveSessionExpiration"/> properties.
 		/// </summary>
-		private bool _IsSuspensiveSessionSespended()
+		private bool _IsSuspensiveSessionSuspended()
 		{
             if (this._Settings.SessionDurability != SessionDurabilityType.Suspensive)
                 return false;
@@ -832,16 +832,15 @@ namespace Velmetia.Clients.ServiceGate
 			// ConnectorException.
 			doc.LoadXml(xml);
 
-			string result = string.Empty;
+			string message = string.Empty;
 			XmlElement msgText = doc.SelectSingleNode(@"/RESULT/DETAIL/TEXT") as XmlElement;
 			if (msgText != null && msgText.InnerText != null)
 			{
 				// A missing /RESULT/DETAIL/TEXT node yields an empty message, not a null one.
-				result = msgText.InnerText.Trim();
+				message = msgText.InnerText.Trim();
 			}
-			ConnectorException ex = ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
-				string.Format("ProcessXml call failed with the following result: «{0}».", result));
-			return ex;
+			return ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
+				string.Format("ProcessXml call failed with the following result: «{0}».", message));
 		}
 		#region Description
 
@@ -870,7 +869,7 @@ namespace Velmetia.Clients.ServiceGate
                 // calls KeepAlive again.
                 if (this.LoggedOn &&
                     this._Settings.SessionDurability == SessionDurabilityType.Suspensive &&
-                    this._IsSuspensiveSessionSespended())
+                    this._IsSuspensiveSessionSuspended())
 				{
 					// ID2015
 					this._KeepAliveTimer.Stop();
@@ -888,10 +887,10 @@ namespace Velmetia.Clients.ServiceGate
 
 					this._WsServiceGateProxy.Timeout = (int)this._Settings.KeepAliveTimeout.TotalMilliseconds;
 
-					string strRes = this._WsServiceGateProxy.KeepAlive(this.SessionToken);
+					string keepAliveResult = this._WsServiceGateProxy.KeepAlive(this.SessionToken);
 
 					// This check accepts "ERROR" with no colon, unlike the other result checks.
-					if (string.IsNullOrEmpty(strRes) || strRes.StartsWith("ERROR"))
+					if (string.IsNullOrEmpty(keepAliveResult) || keepAliveResult.StartsWith("ERROR"))
 					{
 						// The error count only grows until a successful keep-alive resets it. Each
 						// failure but that of the first keep-alive after a log-on triggers a full
@@ -908,7 +907,7 @@ namespace Velmetia.Clients.ServiceGate
 						// alive; example: "300" gives (300 - 10) * 1000 = 290000 ms. A non-numeric
 						// reply throws and goes to the catch. A value of 10 or less gives an
 						// interval of zero or below.
-						int delay = int.Parse(strRes);
+						int delay = int.Parse(keepAliveResult);
 						this._KeepAliveTimer.Interval = (delay - this._SubtractKeepAlive) * 1000;
 					}
 				}
@@ -1178,14 +1177,14 @@ namespace Velmetia.Clients.ServiceGate
 			{
 				this._WsGetInfoProxy.Url = UriHelper.AppendRelativeUri(this._RedirectionServer, this._Settings.RedirectionServiceLocation);
 				// Blocks synchronously even when reached from async callers.
-				string strRes = this._WsGetInfoProxy.GetInfoAsync("GETREDIRECTINFO", string.Empty, CancellationToken.None).Result;
+				string redirectInfo = this._WsGetInfoProxy.GetInfoAsync("GETREDIRECTINFO", string.Empty, CancellationToken.None).Result;
 				// No redirect means the configured server is used as is.
-				if (string.IsNullOrEmpty(strRes))
+				if (string.IsNullOrEmpty(redirectInfo))
 					return this._RedirectionServer;
-				if (strRes.StartsWith("ERROR:"))
+				if (redirectInfo.StartsWith("ERROR:"))
 					throw ConnectorException.CreateException(ts, ConnectorErrorType.ErrorResponse,
-						string.Format("GETREDIRECTINFO call failed with the result as follows: {0}", strRes));
-				return UriHelper.CreateValidServerUrl(strRes);
+						string.Format("GETREDIRECTINFO call failed with the result as follows: {0}", redirectInfo));
+				return UriHelper.CreateValidServerUrl(redirectInfo);
 			}
 		}
 
@@ -1305,7 +1304,7 @@ namespace Velmetia.Clients.ServiceGate
         /// </summary>
         public override bool IsSuspensiveSessionSespended
 		{
-			get { return this._IsSuspensiveSessionSespended(); }
+			get { return this._IsSuspensiveSessionSuspended(); }
 		}
 
 		private void _ClearSessionCounters()
@@ -1343,39 +1342,39 @@ namespace Velmetia.Clients.ServiceGate
 		{
 			// The static lock serializes synchronous log-ons across all connectors. Async log-ons
 			// use a different lock, so the two paths do not exclude each other.
-			lock (StaticLock)
+			lock (LogOnLock)
 			{
 				this._LogOnAsync(logonInfo).Wait();
 			}
 		}
 		#region Lock objects
-		private static object s_Lock;
-		private static object s_Lock2;
+		private static object s_LogOnLock;
+		private static object s_LogOnAsyncLock;
 
-		private static object StaticLock
+		private static object LogOnLock
 		{
 			get
 			{
 				// Lazy creation without a race: CompareExchange installs only the first object,
 				// and every caller returns the winner.
-				if (s_Lock == null)
+				if (s_LogOnLock == null)
 				{
 					object tryForLock = new object();
-					Interlocked.CompareExchange(ref s_Lock, tryForLock, null);
+					Interlocked.CompareExchange(ref s_LogOnLock, tryForLock, null);
 				}
-				return s_Lock;
+				return s_LogOnLock;
 			}
 		}
-		private static object StaticLock2
+		private static object LogOnAsyncLock
 		{
 			get
 			{
-				if (s_Lock2 == null)
+				if (s_LogOnAsyncLock == null)
 				{
 					object tryForLock = new object();
-					Interlocked.CompareExchange(ref s_Lock2, tryForLock, null);
+					Interlocked.CompareExchange(ref s_LogOnAsyncLock, tryForLock, null);
 				}
-				return s_Lock2;
+				return s_LogOnAsyncLock;
 			}
 		}
 		#endregion
@@ -1388,7 +1387,7 @@ namespace Velmetia.Clients.ServiceGate
 		/// <returns>A task that represents the asynchronous operation.</returns>
 		public override Task LogOnAsync(ILogOnInfo info, CancellationToken cancellationToken = default(CancellationToken))
 		{
-			lock (StaticLock2)
+			lock (LogOnAsyncLock)
 			{
 				// The lock covers only the start of the task up to its first await, not the whole
 				// log-on.
