@@ -185,12 +185,12 @@ namespace Velmetia.WS.ServiceGate
 		{
 			// Binary search requires _MapNameTypeXsd to stay sorted by ordinal comparison, with
 			// uppercase names before lowercase.
-			int num = Array.BinarySearch(DatastoreHelper._MapNameTypeXsd, name);
-			if (num < 0)
+			int index = Array.BinarySearch(DatastoreHelper._MapNameTypeXsd, name);
+			if (index < 0)
 			{
 				throw new ServiceGateException(String.Format("Undefined data type {0}.", name));
 			}
-			return DatastoreHelper._MapNameTypeXsd[num];
+			return DatastoreHelper._MapNameTypeXsd[index];
 		}
 
 

@@ -33,8 +33,8 @@ namespace Velmetia.WS.ServiceGate
         {
             // Lists are written with attribute mapping plus a definition, unlike
             // DatastoreWriter(bool), which uses element mapping.
-            DatastoreWriter<T> writerFactory = new DatastoreWriter<T>(_DefaultWriterSettings);
-            writerFactory.WriteDatastores(writer, this);
+            DatastoreWriter<T> datastoreWriter = new DatastoreWriter<T>(_DefaultWriterSettings);
+            datastoreWriter.WriteDatastores(writer, this);
         }
 
 
@@ -44,9 +44,9 @@ namespace Velmetia.WS.ServiceGate
         /// <param name="reader">Xml reader</param>
         public void Read(XmlReader reader)
         {
-            DatastoreReader<T> readerFactory = new DatastoreReader<T>();
+            DatastoreReader<T> datastoreReader = new DatastoreReader<T>();
             // Read appends to the current contents and does not clear the list first.
-            readerFactory.ReadData(reader, (IList<T>)this);
+            datastoreReader.ReadData(reader, this);
         }
 
         #endregion IXmlEntity Members

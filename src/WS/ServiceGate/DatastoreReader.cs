@@ -50,9 +50,7 @@ namespace Velmetia.WS.ServiceGate
 		public DatastoreList<T> ReadDatastores(XmlReader reader)
 		{
 			DatastoreList<T> retval = new DatastoreList<T>();
-			// The cast selects the IList overload of ReadData instead of the one that reads a
-			// single table.
-			this.ReadData(reader, (IList<T>)retval);
+			this.ReadData(reader, retval);
 			return retval;
 		}
 
@@ -61,8 +59,8 @@ namespace Velmetia.WS.ServiceGate
 		/// Read list of datastores from xml and add datastores to the specified list.
 		/// </summary>
 		/// <param name="reader">Xml reader.</param>
-		/// <param name="retval">List to fill.</param>
-		internal void ReadData(XmlReader reader, IList<T> retval)
+		/// <param name="tables">List to fill.</param>
+		internal void ReadData(XmlReader reader, IList<T> tables)
 		{
 			XmlReadingSupport.CheckElement(reader, DatastoreHelper.DatastoresClassElementName);
 
@@ -74,7 +72,7 @@ namespace Velmetia.WS.ServiceGate
 					switch (reader.Name)
 					{
 						case DatastoreHelper.DatastoreClassElementName:
-							retval.Add(this._ReadDatastore(reader));
+							tables.Add(this._ReadDatastore(reader));
 							break;
 						default:
 							// Only Datastore children are allowed under Datastores.
@@ -101,8 +99,7 @@ namespace Velmetia.WS.ServiceGate
 		private void _ReadDatastore(XmlReader reader, T table, bool schemaCreated)
 		{
 			// schemaCreated is true when the caller supplies a table whose columns already exist.
-			bool _schemaCreated = schemaCreated;
-			bool _dataCreated = false;
+			bool dataRowsRead = false;
 
 			XmlReadingSupport.CheckElement(reader, DatastoreHelper.DatastoreClassElementName);
 
@@ -118,13 +115,13 @@ namespace Velmetia.WS.ServiceGate
 						case DefinitionElementName:
 							// Rows may not precede the Definition, since reading the definition
 							// would rebuild the columns under existing rows.
-							if (_dataCreated) throw new InvalidOperationException("Definition elemet must be specified prior to DataRows element.");
+							if (dataRowsRead) throw new InvalidOperationException("Definition elemet must be specified prior to DataRows element.");
 							_ReadDefinition(reader, table);
-							_schemaCreated = true;
+							schemaCreated = true;
 							break;
 						case DataRowsElementName:
-							this._ReadDataRows(reader, table, _schemaCreated);
-							_dataCreated = true;
+							this._ReadDataRows(reader, table, schemaCreated);
+							dataRowsRead = true;
 							break;
 						default:
 							// Unknown children are skipped rather than rejected, unlike the
@@ -159,7 +156,7 @@ namespace Velmetia.WS.ServiceGate
 		{
 			// The mapping is fixed by the first row and reused for all later rows in this DataRows
 			// block.
-			ColumnMappingType columnMaping = default(ColumnMappingType);	// Not determined yet
+			ColumnMappingType columnMapping = default(ColumnMappingType);	// Not determined yet
 			if (XmlReadingSupport.MoveToFirstChildElement(reader))
 			{
 				int depth = reader.Depth;
@@ -172,26 +169,26 @@ namespace Velmetia.WS.ServiceGate
 							{
 								// Workaround for Datastores serialized without definition:
 								// In this case the first DataRow element is read as a whole document and the columns are created from it.
-								columnMaping = ColumnMappingType.Element;
-								XmlDocument XmlDoc = new XmlDocument();
+								columnMapping = ColumnMappingType.Element;
+								XmlDocument dataRowDocument = new XmlDocument();
 								// ReadSubtree leaves the outer reader on the DataRow end tag,
 								// which is consumed next so the depth loop continues with the
 								// sibling.
-								XmlDoc.Load(reader.ReadSubtree());
+								dataRowDocument.Load(reader.ReadSubtree());
 								if (reader.NodeType == XmlNodeType.EndElement) reader.ReadEndElement();
 								// Without a definition every column is created as string, named
 								// after the first row's child elements.
-								_CreateDefinitionFromDataRowElement(XmlDoc.DocumentElement, table);
+								_CreateDefinitionFromDataRowElement(dataRowDocument.DocumentElement, table);
 
 								schemaCreated = true;
 								// Now read the data row from xml document
-								XmlNodeReader XmlNodeReader = new XmlNodeReader(XmlDoc.DocumentElement);
-								XmlNodeReader.MoveToContent();
-								_AppendDataRowFromElements(XmlNodeReader, table, ref columnMaping);
+								XmlNodeReader nodeReader = new XmlNodeReader(dataRowDocument.DocumentElement);
+								nodeReader.MoveToContent();
+								_AppendDataRowFromElements(nodeReader, table, ref columnMapping);
 							}
 							else
 							{
-								switch (columnMaping)
+								switch (columnMapping)
 								{
 									case ColumnMappingType.Element:
 										_AppendDataRowFromElements(reader, table);
@@ -204,12 +201,12 @@ namespace Velmetia.WS.ServiceGate
 										// from the current DataRow element
 										if (reader.HasAttributes)
 										{
-											columnMaping = ColumnMappingType.Attribute;
+											columnMapping = ColumnMappingType.Attribute;
 											_AppendDataRowFromAttributes(reader, table);
 										}
 										else
 										{
-											_AppendDataRowFromElements(reader, table, ref columnMaping);
+											_AppendDataRowFromElements(reader, table, ref columnMapping);
 										}
 										break;
 								}
@@ -236,9 +233,9 @@ namespace Velmetia.WS.ServiceGate
 				{
 					// Attribute names must match existing columns; an unknown name throws instead
 					// of adding a column.
-					int rowIndex = table.Columns.IndexOf(reader.Name);
-					if (rowIndex == -1) throw new ServiceGateException(String.Format("Column «{0}» was not found in table definition.", reader.Name));
-					_SetItemValue(table, row, rowIndex, reader.Value);
+					int columnIndex = table.Columns.IndexOf(reader.Name);
+					if (columnIndex == -1) throw new ServiceGateException(String.Format("Column «{0}» was not found in table definition.", reader.Name));
+					_SetItemValue(table, row, columnIndex, reader.Value);
 				}
 			}
 
@@ -247,33 +244,33 @@ namespace Velmetia.WS.ServiceGate
 		}
 
 
-		private static void _SetItemValue(DataTable table, DataRow row, int rowIndex, string value)
+		private static void _SetItemValue(DataTable table, DataRow row, int columnIndex, string value)
 		{
-			Type type = table.Columns[rowIndex].DataType;
+			Type type = table.Columns[columnIndex].DataType;
 			// Binary columns come in as Base64, Guid columns as standard GUID text, and duration
 			// and anyURI columns as TimeSpan and Uri text, because Convert.ChangeType handles none
 			// of them.
 			if (type == typeof(byte[]))
 			{
-				row[rowIndex] = Convert.FromBase64String(value);
+				row[columnIndex] = Convert.FromBase64String(value);
 			}
 			else if (type == typeof(Guid))
 			{
-				row[rowIndex] = new Guid(value);
+				row[columnIndex] = new Guid(value);
 			}
 			else if (type == typeof(TimeSpan))
 			{
-				row[rowIndex] = TimeSpan.Parse(value, InternalCultureInfo.Current);
+				row[columnIndex] = TimeSpan.Parse(value, InternalCultureInfo.Current);
 			}
 			else if (type == typeof(Uri))
 			{
-				row[rowIndex] = new Uri(value, UriKind.RelativeOrAbsolute);
+				row[columnIndex] = new Uri(value, UriKind.RelativeOrAbsolute);
 			}
 			else
 			{
 				// Other types are parsed with InternalCultureInfo.Current, so the reader must use
 				// the same culture as the writer's XmlGateConvert.ToString.
-				row[rowIndex] = Convert.ChangeType(value, type, InternalCultureInfo.Current);
+				row[columnIndex] = Convert.ChangeType(value, type, InternalCultureInfo.Current);
 			}
 		}
 
@@ -281,17 +278,17 @@ namespace Velmetia.WS.ServiceGate
 		// using elements mapping
 		private static void _AppendDataRowFromElements(XmlReader reader, DataTable table)
 		{
-			ColumnMappingType columnMaping = default(ColumnMappingType);
-			_AppendDataRowFromElements(reader, table, ref columnMaping);
+			ColumnMappingType columnMapping = default(ColumnMappingType);
+			_AppendDataRowFromElements(reader, table, ref columnMapping);
 		}
 
 		// using elements mapping
-		private static void _AppendDataRowFromElements(XmlReader reader, DataTable table, ref ColumnMappingType columnMaping)
+		private static void _AppendDataRowFromElements(XmlReader reader, DataTable table, ref ColumnMappingType columnMapping)
 		{
 			DataRow row = table.NewRow();
 			if (XmlReadingSupport.MoveToFirstChildElement(reader))
 			{
-				columnMaping = ColumnMappingType.Element;
+				columnMapping = ColumnMappingType.Element;
 				int targetDepth = reader.Depth;
 				while (reader.Depth == targetDepth)
 				{
@@ -300,18 +297,18 @@ namespace Velmetia.WS.ServiceGate
 					// DataRow default.
 					if (isNull != "True")
 					{
-						int rowIndex = table.Columns.IndexOf(reader.Name);
-						if (rowIndex == -1) throw new ServiceGateException(String.Format("Column «{0}» was not found in table definition.", reader.Name));
-						string rowText = XmlReadingSupport.ReadText(reader, null);
-						if (rowText == null)
+						int columnIndex = table.Columns.IndexOf(reader.Name);
+						if (columnIndex == -1) throw new ServiceGateException(String.Format("Column «{0}» was not found in table definition.", reader.Name));
+						string valueText = XmlReadingSupport.ReadText(reader, null);
+						if (valueText == null)
 						{
 							// An empty element gives an empty string for string columns; other
 							// types keep the column default.
-							if (table.Columns[rowIndex].DataType == typeof(string)) row[rowIndex] = String.Empty;
+							if (table.Columns[columnIndex].DataType == typeof(string)) row[columnIndex] = String.Empty;
 						}
 						else
 						{
-							_SetItemValue(table, row, rowIndex, rowText);
+							_SetItemValue(table, row, columnIndex, valueText);
 						}
 					}
 					else

@@ -85,7 +85,6 @@ namespace Velmetia.WS.ServiceGate
 
             // Write data element
             writer.WriteStartElement("DataRows");
-            int columnsCount = table.Columns.Count;
             foreach (DataRow row in table.Rows)
             {
                 // Write row
