@@ -89,19 +89,19 @@ namespace Velmetia.WS.ServiceGate
         {
         }
 
-        internal void Fill(T[] array)
+        internal void Fill(T[] fullArray)
         {
             if (IndexRanges != null)
             {
                 foreach (var range in IndexRanges)
                 {
                     if (range.LowerBound <= range.UpperBound &&
-                        (range.LowerBound < 0 || range.UpperBound >= array.Length))
-                        throw new ServiceGateException(String.Format("Index range {0}-{1} is outside of 0-{2}.", range.LowerBound, range.UpperBound, array.Length - 1));
+                        (range.LowerBound < 0 || range.UpperBound >= fullArray.Length))
+                        throw new ServiceGateException(String.Format("Index range {0}-{1} is outside of 0-{2}.", range.LowerBound, range.UpperBound, fullArray.Length - 1));
 
                     for (int i = range.LowerBound; i <= range.UpperBound; i++)
                     {
-                        array[i] = Item;
+                        fullArray[i] = Item;
                     }
                 }
             }
@@ -110,10 +110,10 @@ namespace Velmetia.WS.ServiceGate
             {
                 foreach (var index in Indexes)
                 {
-                    if (index < 0 || index >= array.Length)
-                        throw new ServiceGateException(String.Format("Index {0} is outside of 0-{1}.", index, array.Length - 1));
+                    if (index < 0 || index >= fullArray.Length)
+                        throw new ServiceGateException(String.Format("Index {0} is outside of 0-{1}.", index, fullArray.Length - 1));
 
-                    array[index] = Item;
+                    fullArray[index] = Item;
                 }
             }
         }

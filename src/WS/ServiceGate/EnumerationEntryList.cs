@@ -39,8 +39,8 @@ namespace Velmetia.WS.ServiceGate
 			if (!String.IsNullOrEmpty(classElementName))
 				writer.WriteStartElement(classElementName);
 
-			foreach (EnumerationEntryInfo folderInfo in this)
-				folderInfo.Write(writer);
+			foreach (EnumerationEntryInfo entryInfo in this)
+				entryInfo.Write(writer);
 
 			if (!String.IsNullOrEmpty(classElementName))
 				writer.WriteEndElement();

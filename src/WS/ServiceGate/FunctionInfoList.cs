@@ -40,8 +40,8 @@ namespace Velmetia.WS.ServiceGate
 			if (!String.IsNullOrEmpty(classElementName))
 				writer.WriteStartElement(classElementName);
 
-			foreach (FunctionInfo folderInfo in this)
-				folderInfo.Write(writer);
+			foreach (FunctionInfo functionInfo in this)
+				functionInfo.Write(writer);
 
 			if (!String.IsNullOrEmpty(classElementName))
 				writer.WriteEndElement();

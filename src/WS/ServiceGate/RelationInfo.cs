@@ -53,13 +53,13 @@ namespace Velmetia.WS.ServiceGate
             // Parses a comma-separated list. Empty pieces are dropped, so "3,,7" gives [3, 7] and
             // an empty value gives an empty array. A piece that is not an integer makes
             // Int32.Parse throw.
-            var txtFolderNumbers = XmlGateConvert.ToString(reader.GetAttribute(nameof(RelFolderNumbers))).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(i => Int32.Parse(i));
+            var folderNumbers = XmlGateConvert.ToString(reader.GetAttribute(nameof(RelFolderNumbers))).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(i => Int32.Parse(i));
             // ToArray runs the deferred Select here, so any parse error surfaces during
             // construction.
-            this.RelFolderNumbers = txtFolderNumbers.ToArray();
+            this.RelFolderNumbers = folderNumbers.ToArray();
             // Same comma-separated format as RelFolderNumbers.
-            var txtClassNumbers = XmlGateConvert.ToString(reader.GetAttribute(nameof(RelClassNumbers))).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(i => Int32.Parse(i));
-            this.RelClassNumbers = txtClassNumbers.ToArray();
+            var classNumbers = XmlGateConvert.ToString(reader.GetAttribute(nameof(RelClassNumbers))).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(i => Int32.Parse(i));
+            this.RelClassNumbers = classNumbers.ToArray();
             this.TransferOnNewEntry = XmlGateConvert.ToBoolean(reader.GetAttribute(nameof(TransferOnNewEntry)));
             this.TransferOnTransformedRecord = XmlGateConvert.ToBoolean(reader.GetAttribute(nameof(TransferOnTransformedRecord)));
             this.HideOnLeft = XmlGateConvert.ToBoolean(reader.GetAttribute(nameof(HideOnLeft)));
@@ -98,8 +98,7 @@ namespace Velmetia.WS.ServiceGate
                 int depth = reader.Depth;
                 while (reader.Depth == depth)
                 {
-                    string name = reader.Name;
-                    switch (name)
+                    switch (reader.Name)
                     {
                         default:
                             ThrowHelper.UnexpectedElement(reader, "headerStyle", "bodyStyle");
