@@ -109,15 +109,15 @@ namespace Velmetia.WS.ServiceGate {
             // that element and skips the rest.
             if (ClassNumbers.Count > 0) {
                 foreach (int classNumber in ClassNumbers) {
-                    ClassInfo ui = new ClassInfo(classNumber);
-                    ui.Write(writer);
+                    ClassInfo classInfo = new ClassInfo(classNumber);
+                    classInfo.Write(writer);
                 }
             }
             // Numbers and definitions can be mixed in one request. Numbers are written before
             // definitions, but the reader accepts the two in any order.
             if (ClassDefinitions.Count > 0) {
-                foreach (ClassDefinition ui in ClassDefinitions) {
-                    ui.Write(writer);
+                foreach (ClassDefinition classDefinition in ClassDefinitions) {
+                    classDefinition.Write(writer);
                 }
             }
             // HTTPCONTEXTINFO is written last and only when context info was set. A request
@@ -219,8 +219,8 @@ namespace Velmetia.WS.ServiceGate {
         public RepoClassInfoResponse() { }
 
         internal override void WriteMessageContent(XmlWriter writer) {
-            foreach (ClassInfo ui in this.ClassInfoList) {
-                ui.Write(writer);
+            foreach (ClassInfo classInfo in this.ClassInfoList) {
+                classInfo.Write(writer);
             }
             // The error part is written after all class infos, after the class data.
             WriteError(writer);
@@ -236,7 +236,7 @@ namespace Velmetia.WS.ServiceGate {
                             this.ClassInfoList.Add(new ClassInfo(reader));
                             break;
                         case "DETAIL":
-                            EventHandler<NonTextElementReadEventArgs> handler = new EventHandler<NonTextElementReadEventArgs>(_MyMethod);
+                            EventHandler<NonTextElementReadEventArgs> handler = new EventHandler<NonTextElementReadEventArgs>(_IgnoreNonTextElement);
                             ReadDetailElement(reader, handler);
                             break;
                     }
@@ -246,7 +246,7 @@ namespace Velmetia.WS.ServiceGate {
             }
         }
 
-        private void _MyMethod(object sender, NonTextElementReadEventArgs e) {
+        private void _IgnoreNonTextElement(object sender, NonTextElementReadEventArgs e) {
 
         }
     }
@@ -706,8 +706,8 @@ namespace Velmetia.WS.ServiceGate {
             // With a null or empty element name the items are written bare, with no wrapping
             // element, and the start and end tags are both left out together.
             if (!string.IsNullOrEmpty(classElementName)) writer.WriteStartElement(classElementName);
-            foreach (ClassDefinition ui in this) {
-                ui.Write(writer);
+            foreach (ClassDefinition classDefinition in this) {
+                classDefinition.Write(writer);
             }
             if (!string.IsNullOrEmpty(classElementName)) writer.WriteEndElement();
         }
