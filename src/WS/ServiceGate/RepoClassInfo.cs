@@ -236,8 +236,7 @@ namespace Velmetia.WS.ServiceGate {
                             this.ClassInfoList.Add(new ClassInfo(reader));
                             break;
                         case "DETAIL":
-                            EventHandler<NonTextElementReadEventArgs> handler = new EventHandler<NonTextElementReadEventArgs>(_IgnoreNonTextElement);
-                            ReadDetailElement(reader, handler);
+                            ReadDetailElement(reader, _IgnoreNonTextElement);
                             break;
                     }
                 }
