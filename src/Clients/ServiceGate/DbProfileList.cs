@@ -31,7 +31,7 @@ namespace Velmetia.Clients.ServiceGate
                 {
                     using (var reader = XmlReader.Create(stringReader, settings))
                     {
-                        this._InicializeFromReader(reader);
+                        this._InitializeFromReader(reader);
                     }
                 }
             }
@@ -78,7 +78,7 @@ namespace Velmetia.Clients.ServiceGate
         /// Načte svůj obsah ze zadaného readeru, který obsahuje elementy <see cref="DbProfile.ClassElementName"/>.
         /// </summary>
         /// <param name="reader"></param>
-        private void _InicializeFromReader(XmlReader reader)
+        private void _InitializeFromReader(XmlReader reader)
         {
             reader.MoveToContent();
             // Reading continues only at the first element's depth, so siblings are consumed and

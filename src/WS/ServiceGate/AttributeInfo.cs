@@ -38,7 +38,7 @@ namespace Velmetia.WS.ServiceGate
         /// <summary>
         /// Reads an ATTRIBUTEINFO element whose start tag is already current. Values are looked up
         /// by attribute name, so their order in the XML does not matter, but each name must match
-        /// the one used in WriteAttributeInfoAtributes or the value is lost on a round trip.
+        /// the one used in WriteAttributeInfoAttributes or the value is lost on a round trip.
         /// </summary>
         internal AttributeInfo(XmlReader reader)
         {
@@ -127,7 +127,7 @@ namespace Velmetia.WS.ServiceGate
             writer.WriteStartElement(ClassElementName);
             // Must come before any child content, because XmlWriter cannot add attributes to an
             // element once a child has been started.
-            this.WriteAttributeInfoAtributes(writer);
+            this.WriteAttributeInfoAttributes(writer);
             // Relies on EditStyleInfo being non-null. The field initializer and the reader both
             // assign an instance.
             this.EditStyleInfo.Write(writer);
@@ -138,7 +138,7 @@ namespace Velmetia.WS.ServiceGate
         /// Writes only the attributes, with no start or end tag, so a caller can place them on an
         /// element it has already opened.
         /// </summary>
-        internal void WriteAttributeInfoAtributes(XmlWriter writer)
+        internal void WriteAttributeInfoAttributes(XmlWriter writer)
         {
             // Write order differs from read order. This is harmless because reading looks values
             // up by name.

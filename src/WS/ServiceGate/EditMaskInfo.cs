@@ -51,7 +51,7 @@ namespace Velmetia.WS.ServiceGate
             // Uses the same element name that EditStyleInfo's reader matches on.
             writer.WriteStartElement(ClassElementName);
 
-            this.WriteEditMaskInfoAtributes(writer);
+            this.WriteEditMaskInfoAttributes(writer);
 
             writer.WriteEndElement();      // konec bloku EditMaskInfo
         }
@@ -59,7 +59,7 @@ namespace Velmetia.WS.ServiceGate
         /// <summary>
         /// The caller must have a start element open. Name and Value are always written.
         /// </summary>
-        internal void WriteEditMaskInfoAtributes(XmlWriter writer)
+        internal void WriteEditMaskInfoAttributes(XmlWriter writer)
         {
             writer.WriteAttributeString("Name", XmlGateConvert.ToString(this.Name));
             writer.WriteAttributeString("Value", XmlGateConvert.ToString(this.Value));

@@ -54,7 +54,7 @@ namespace Velmetia.WS.ServiceGate
 			// Attributes come first, before the two child elements.
 			writer.WriteStartElement(ClassElementName);
 
-			this.WriteEditStyleInfoAtributes(writer);
+			this.WriteEditStyleInfoAttributes(writer);
 
 			// Both children are always written, relying on the fields being non-null. Empty ones
 			// round-trip as empty objects.
@@ -67,7 +67,7 @@ namespace Velmetia.WS.ServiceGate
 		/// <summary>
 		/// The caller must have a start element open. Both attributes are always written.
 		/// </summary>
-		internal void WriteEditStyleInfoAtributes(XmlWriter writer)
+		internal void WriteEditStyleInfoAttributes(XmlWriter writer)
 		{
 			writer.WriteAttributeString("EditStyleType", XmlGateConvert.ToString(this.EditStyleType));
 			writer.WriteAttributeString("Name", XmlGateConvert.ToString(this.Name));

@@ -24,7 +24,7 @@ namespace Velmetia.WS.ServiceGate
 		{
 			writer.WriteStartElement(ClassElementName);
 
-			this.WriteEnumerationEntryAtributes(writer);
+			this.WriteEnumerationEntryAttributes(writer);
 
 			writer.WriteEndElement();      // konec bloku EnumerationEntry
 		}
@@ -68,7 +68,7 @@ namespace Velmetia.WS.ServiceGate
 		/// Attribute names must match those read in the constructor for a round trip. The caller
 		/// must have a start element open.
 		/// </summary>
-		internal void WriteEnumerationEntryAtributes(XmlWriter writer)
+		internal void WriteEnumerationEntryAttributes(XmlWriter writer)
         {
             writer.WriteAttributeString("DataValue", XmlGateConvert.ToString(this.DataValue));
 			writer.WriteAttributeString("DisplayValue", XmlGateConvert.ToString(this.LocalizedDisplayValues));

@@ -66,7 +66,7 @@ namespace Velmetia.WS.ServiceGate
 			// only directly after the start element.
 			writer.WriteStartElement(ClassElementName);
 
-			this.WriteEnumerationInfoAtributes(writer);
+			this.WriteEnumerationInfoAttributes(writer);
 
 			// Entries are always written inside their wrapper element, even when the list is
 			// empty, which reads back as an empty list.
@@ -75,7 +75,7 @@ namespace Velmetia.WS.ServiceGate
 			writer.WriteEndElement();      // konec bloku EnumerationInfo
 		}
 
-		internal void WriteEnumerationInfoAtributes(XmlWriter writer)
+		internal void WriteEnumerationInfoAttributes(XmlWriter writer)
 		{
 			writer.WriteAttributeString("MinLengthInStringDataValues", XmlGateConvert.ToString(this.MinLengthInStringDataValues));
 			writer.WriteAttributeString("Name", XmlGateConvert.ToString(this.Name));

@@ -25,7 +25,7 @@ namespace Velmetia.WS.ServiceGate
 		/// </summary>
 		internal FolderInfo(XmlReader reader)
         {
-			// Attribute names here must match the ones WriteFolderInfoAtributes emits, or a
+			// Attribute names here must match the ones WriteFolderInfoAttributes emits, or a
 			// written folder will not read back the same.
 			this.FolderNumber = XmlGateConvert.ToInt32(reader.GetAttribute("FolderNumber"));
 			this.FolderReference = XmlGateConvert.ToString(reader.GetAttribute("FolderReference"));
@@ -88,7 +88,7 @@ namespace Velmetia.WS.ServiceGate
 
             // Every attribute is always written, including false, zero and null values, so the
             // reader sees a fixed attribute set.
-            this.WriteFolderInfoAtributes(writer);
+            this.WriteFolderInfoAttributes(writer);
 
             writer.WriteEndElement();      // konec bloku FolderInfo
         }
@@ -98,7 +98,7 @@ namespace Velmetia.WS.ServiceGate
         /// have opened themselves. The caller must have an open start element, because attributes
         /// can only follow one.
         /// </summary>
-        internal void WriteFolderInfoAtributes(XmlWriter writer)
+        internal void WriteFolderInfoAttributes(XmlWriter writer)
         {
 			writer.WriteAttributeString("FolderNumber", XmlGateConvert.ToString(this.FolderNumber));
 			writer.WriteAttributeString("FolderReference", XmlGateConvert.ToString(this.FolderReference));

@@ -92,7 +92,7 @@ namespace Velmetia.WS.ServiceGate
 
 			// Attributes must be written before any child element, because XmlWriter cannot add
 			// attributes once element content has started.
-			this.WriteFunctionInfoAtributes(writer);
+			this.WriteFunctionInfoAttributes(writer);
 			// Optional parts are only written when set, which matches the reader leaving them null
 			// when they are absent.
 			if (this.DefinedChange != null)
@@ -113,7 +113,7 @@ namespace Velmetia.WS.ServiceGate
 		/// Writes the full attribute set unconditionally. The caller must have a start element
 		/// open.
 		/// </summary>
-		internal void WriteFunctionInfoAtributes(XmlWriter writer)
+		internal void WriteFunctionInfoAttributes(XmlWriter writer)
 		{
 			writer.WriteAttributeString("FunctionNumber", XmlGateConvert.ToString(this.FunctionNumber));
 			writer.WriteAttributeString("ClassNumber", XmlGateConvert.ToString(this.ClassNumber));

@@ -206,7 +206,7 @@ namespace Velmetia.WS.ServiceGate
         public void Write(XmlWriter writer)
         {
             writer.WriteStartElement(ClassElementName);
-            WriteRecordPeriodAtributes(writer);
+            WriteRecordPeriodAttributes(writer);
             writer.WriteEndElement();
         }
 
@@ -214,7 +214,7 @@ namespace Velmetia.WS.ServiceGate
         /// All six attributes are always written, even when a value is null, so the output shape
         /// does not depend on content.
         /// </summary>
-        internal void WriteRecordPeriodAtributes(XmlWriter writer)
+        internal void WriteRecordPeriodAttributes(XmlWriter writer)
         {
             writer.WriteAttributeString("Reference", XmlGateConvert.ToString(this.Reference));
             writer.WriteAttributeString("Name", XmlGateConvert.ToString(this.Name));

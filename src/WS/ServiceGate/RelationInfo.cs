@@ -25,7 +25,7 @@ namespace Velmetia.WS.ServiceGate
 
         /// <summary>
         /// Reads a RELATIONINFO element whose start tag is already current. Values are matched by
-        /// attribute name, which must equal the names written in WriteRelationInfoAtributes.
+        /// attribute name, which must equal the names written in WriteRelationInfoAttributes.
         /// </summary>
         internal RelationInfo(XmlReader reader)
         {
@@ -119,14 +119,14 @@ namespace Velmetia.WS.ServiceGate
             // Writes a RELATIONINFO element that carries attributes only.
             writer.WriteStartElement(ClassElementName);
             // Must run before WriteEndElement so the attributes attach to this element.
-            WriteRelationInfoAtributes(writer);
+            WriteRelationInfoAttributes(writer);
             writer.WriteEndElement();
         }
 
         /// <summary>
         /// Writes attributes only, so the caller must have an element open.
         /// </summary>
-        internal void WriteRelationInfoAtributes(XmlWriter writer)
+        internal void WriteRelationInfoAttributes(XmlWriter writer)
         {
             writer.WriteAttributeString(nameof(RelationNumber), XmlGateConvert.ToString(this.RelationNumber));
             writer.WriteAttributeString(nameof(ClassNumber), XmlGateConvert.ToString(this.ClassNumber));

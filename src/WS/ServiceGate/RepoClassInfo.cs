@@ -278,7 +278,7 @@ namespace Velmetia.WS.ServiceGate {
         public ClassInfo() {}
 
         /// <summary>
-        /// Each attribute is read by the same name WriteClassInfoAtributes writes. Renaming one on
+        /// Each attribute is read by the same name WriteClassInfoAttributes writes. Renaming one on
         /// either side alone breaks round-tripping. ConfigClassNumber and MultiDbBaseClass are
         /// nullable, so their absence can be told apart from a value.
         /// </summary>
@@ -372,7 +372,7 @@ namespace Velmetia.WS.ServiceGate {
             // Lists are written in a fixed order: attributes, left relations, right relations,
             // folders, functions, browse templates. The reader accepts any order.
             writer.WriteStartElement(ClassElementName);
-            WriteClassInfoAtributes(writer);
+            WriteClassInfoAttributes(writer);
             AttributeInfoList.Write(writer);
             RelationLeftInfoList.Write(writer);
             RelationRightInfoList.Write(writer);
@@ -386,7 +386,7 @@ namespace Velmetia.WS.ServiceGate {
         /// set. A request built from a bare class number therefore also sends defaults for
         /// everything else.
         /// </summary>
-        internal void WriteClassInfoAtributes(XmlWriter writer) {
+        internal void WriteClassInfoAttributes(XmlWriter writer) {
             writer.WriteAttributeString("ClassNumber", XmlGateConvert.ToString(ClassNumber));
             writer.WriteAttributeString("ConfigClassNumber", XmlGateConvert.ToString(ConfigClassNumber));
             writer.WriteAttributeString("HasConfig", XmlGateConvert.ToString(HasConfig));
@@ -654,13 +654,13 @@ namespace Velmetia.WS.ServiceGate {
         /// <param name="writer"></param>
         public void Write(XmlWriter writer) {
             writer.WriteStartElement(ClassElementName);
-            WriteClassDefinitionAtributes(writer);
+            WriteClassDefinitionAttributes(writer);
             writer.WriteEndElement();
         }
         /// <summary>
         /// The attribute names here must match those read in the reader constructor above.
         /// </summary>
-        internal void WriteClassDefinitionAtributes(XmlWriter writer) {
+        internal void WriteClassDefinitionAttributes(XmlWriter writer) {
             writer.WriteAttributeString("AuthorNamespace", XmlGateConvert.ToString(AuthorNamespace));
             writer.WriteAttributeString("ClassSymbolicName", XmlGateConvert.ToString(ClassSymbolicName));
             writer.WriteAttributeString("Plural", XmlGateConvert.ToString(Plural));
