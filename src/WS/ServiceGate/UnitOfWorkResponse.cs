@@ -132,8 +132,8 @@ namespace Velmetia.WS.ServiceGate
 		/// </summary>
 		public DataRecordList Records
 		{
-			get { throw new NotImplementedException(string.Format("Not implemented yet."));	}
-			set { throw new NotImplementedException(string.Format("Not implemented yet.")); }
+			get { throw new NotImplementedException("Not implemented yet.");	}
+			set { throw new NotImplementedException("Not implemented yet."); }
 		}
 
 		/// <summary>
